@@ -484,7 +484,7 @@ namespace GalveVio
             try
             {
                 // This sets a static, process-wide server value, which every later send then uses.
-                System.Web.Mail.SmtpMail.SmtpServer = sci.SmtpServer + ":" + sci.SmtpPort;
+                System.Web.Mail.SmtpMail.SmtpServer = sci.SmtpServer;
                 System.Web.Mail.SmtpMail.Send(msg);
                 return "";
             }

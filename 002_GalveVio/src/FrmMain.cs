@@ -9,8 +9,6 @@ using Newtonsoft.Json.Linq;
 using FuncUtility;
 using Newtonsoft.Json;
 using System.Diagnostics;
-using GalveVio.Model;
-using GalveVio.Engine;
 
 namespace GalveVio
 {
@@ -458,7 +456,7 @@ namespace GalveVio
                     string s1= "action=sfhedgingautostart&ts=" + tseconds + "&key=" + aoci.TraderServerPassword + "&" + jsonStr;
                     string sign = Utils.MD5(s1).ToLower();
                     string url = "http://" + aoci.TraderServerIP + ":"+aoci.TraderServerPort+"/?action=sfhedgingautostart&ts=" + tseconds + "&sign=" + sign;
-                    string result = HttpWebRequestUtils.Request(url, "POST", jsonStr, Encoding.UTF8, null, "", "application/x-www-form-urlencoded");
+                    string result = HttpWebRequestUtils.Request(url, "POST", jsonStr, Encoding.UTF8, null, "", "application/x-www-form-urlencoded", "", false, "", null);
                     // Any non-empty reply counts as success.
                     if (result != "")
                     {

@@ -20,6 +20,11 @@ namespace ControlLibs.MultiColumnCombo
 	}
 
 	/// <summary>
+	/// Handler for CCBColumn.OnColumnDisplayChanged.
+	/// </summary>
+	public delegate void ChangeColumnDisplayHandler(object sender, CCBColumnEventArgs e);
+
+	/// <summary>
 	/// This class represents a column in the combobox.
 	/// </summary>
 	public class CCBColumn

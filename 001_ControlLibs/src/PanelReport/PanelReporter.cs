@@ -15,7 +15,6 @@ using System.Windows.Forms.Design;
 using System.Runtime.InteropServices;
 
 using System.Web;
-using FuncUtilityHandle;
 
 namespace ControlLibs.PanelReport
 {

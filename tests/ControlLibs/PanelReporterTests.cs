@@ -1,0 +1,176 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Design;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using System.Xml;
+using global::ControlLibs.PanelReport;
+using Xunit;
+
+namespace Tests.ControlLibs
+{
+    public class PanelReporterTests
+    {
+        private const string Layout =
+            "<repert>" +
+            "<Name text=\"销售报表\" width=\"400\" height=\"30\" align=\"center\"/>" +
+            "<SubName text=\"\" width=\"400\" height=\"20\" align=\"left\"/>" +
+            "<TableCorner text=\"项目\" width=\"120\" height=\"60\"/>" +
+            "<ColumnHeader text=\"地区\" width=\"10\" height=\"30\" action=\"none\" where=\"\">" +
+            "<ColumnHeader text=\"华东\" width=\"80\" height=\"30\" action=\"none\" where=\"region='E'\"/>" +
+            "<ColumnHeader text=\"华北\" width=\"90\" height=\"30\" action=\"none\" where=\"region='N'\"/>" +
+            "</ColumnHeader>" +
+            "<ColumnHeader text=\"平均\" width=\"70\" height=\"60\" action=\"avg\" where=\"region='E' or region='N'\"/>" +
+            "<RowHeader text=\"数量\" width=\"120\" height=\"25\" action=\"sum\" on=\"qty\" where=\"\"/>" +
+            "<RowHeader text=\"金额\" width=\"60\" height=\"10\" action=\"sum\" on=\"\" where=\"\">" +
+            "<RowHeader text=\"A\" width=\"60\" height=\"25\" action=\"sum\" on=\"amount,qty\" where=\"product='A'\"/>" +
+            "<RowHeader text=\"B\" width=\"60\" height=\"25\" action=\"none\" on=\"amount\" where=\"product='B'\"/>" +
+            "</RowHeader>" +
+            "</repert>";
+
+        private static DataTable Sales()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("region", typeof(string));
+            table.Columns.Add("product", typeof(string));
+            table.Columns.Add("qty", typeof(decimal));
+            table.Columns.Add("amount", typeof(object));
+            table.Rows.Add("E", "A", 1m, 10m);
+            table.Rows.Add("E", "B", 2m, 20m);
+            table.Rows.Add("N", "A", 3m, 30m);
+            table.Rows.Add("N", "B", 4m, "n/a");
+            return table;
+        }
+
+        private static PanelReporter Report(DataTable data, string file = null)
+        {
+            PanelReporter reporter = new PanelReporter();
+            if (file != null)
+                reporter.FormatFile = file;
+            else
+                reporter.FormatContent = Layout;
+            reporter.Data = data;
+            IntPtr handle = reporter.Handle;
+            reporter.DrawDataGrid();
+            return reporter;
+        }
+
+        private static string[][] Cells(PanelReporter reporter)
+        {
+            GridTextBox[] cells = reporter.Controls.OfType<GridTextBox>().ToArray();
+            return cells.GroupBy(c => c.Top).OrderBy(g => g.Key)
+                .Select(g => g.OrderBy(c => c.Left).Select(c => c.Text).ToArray()).ToArray();
+        }
+
+        [Fact]
+        public void LaysOutFillsAndExportsAReportFromALayoutFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string layout = Path.Combine(dir, "layout.xml");
+            File.WriteAllText(layout, Layout);
+            PanelReporter reporter = Report(Sales(), layout);
+
+            string[][] cells = Cells(reporter);
+            Assert.Equal(new[] { "3.00", "7.00", "5.00" }, cells[0]);
+            Assert.Equal(new[] { "11.00", "33.00", "22.00" }, cells[1]);
+            Assert.Equal(new[] { "0.00", "0.00", "10.00" }, cells[2]);
+
+            string xls = Path.Combine(dir, "report.xls");
+            reporter.ExportExcel(xls);
+            XmlDocument book = new XmlDocument();
+            book.Load(xls);
+            XmlNamespaceManager ns = new XmlNamespaceManager(book.NameTable);
+            ns.AddNamespace("ss", "urn:schemas-microsoft-com:office:spreadsheet");
+            XmlElement table = (XmlElement)book.SelectSingleNode("//ss:Worksheet[@ss:Name='销售报表']/ss:Table", ns);
+            Assert.Equal("5", table.GetAttribute("ExpandedColumnCount", ns.LookupNamespace("ss")));
+            Assert.Equal("6", table.GetAttribute("ExpandedRowCount", ns.LookupNamespace("ss")));
+            XmlNodeList rows = table.SelectNodes("ss:Row", ns);
+            Assert.Equal(6, rows.Count);
+            Func<int, string[]> texts = r => rows[r].SelectNodes("ss:Cell", ns).Cast<XmlElement>().Select(c => c.InnerText).ToArray();
+            Func<int, int, string> merges = (r, c) =>
+            {
+                XmlElement cell = (XmlElement)rows[r].SelectNodes("ss:Cell", ns)[c];
+                return cell.GetAttribute("MergeAcross", ns.LookupNamespace("ss")) + "/" + cell.GetAttribute("MergeDown", ns.LookupNamespace("ss"));
+            };
+            Assert.Equal(new[] { "销售报表" }, texts(0));
+            Assert.Equal("4/", merges(0, 0));
+            Assert.Equal(new[] { "项目", "地区", "平均" }, texts(1));
+            Assert.Equal("1/1", merges(1, 0));
+            Assert.Equal("1/", merges(1, 1));
+            Assert.Equal("/1", merges(1, 2));
+            Assert.Equal(new[] { "华东", "华北" }, texts(2));
+            Assert.Equal(new[] { "数量", "3.00", "7.00", "5.00" }, texts(3));
+            Assert.Equal("1/", merges(3, 0));
+            Assert.Equal(new[] { "金额", "A", "11.00", "33.00", "22.00" }, texts(4));
+            Assert.Equal("/1", merges(4, 0));
+            Assert.Equal(new[] { "B", "0.00", "0.00", "10.00" }, texts(5));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void HeadersTakeTheSizeOfTheirChildren()
+        {
+            PanelReporter reporter = Report(Sales());
+            Func<string, Control> header = name => reporter.Controls.Cast<Control>().First(c => c.Name == name);
+            Assert.Equal(170, header("地区").Width);
+            Assert.Equal(new Point(130, 40), header("地区").Location);
+            Assert.Equal(new Point(130, 70), header("地区pos华东").Location);
+            Assert.Equal(new Point(210, 70), header("地区pos华北").Location);
+            Assert.Equal(new Point(300, 40), header("平均").Location);
+            Assert.Equal(50, header("金额").Height);
+            Assert.Equal(new Point(70, 125), header("金额pos A".Replace(" ", "")).Location);
+            Assert.Equal(ContentAlignment.MiddleCenter, ((Label)header("销售报表")).TextAlign);
+            Assert.Equal(new Point(130, 100), reporter.Controls.OfType<GridTextBox>().First().Location);
+        }
+
+        [Fact]
+        public void CellsStayBlankWithoutDataOrColumnFilter()
+        {
+            Assert.All(Cells(Report(Sales().Clone())).SelectMany(r => r), text => Assert.Equal("", text));
+
+            PanelReporter noFilter = new PanelReporter();
+            noFilter.FormatContent = Layout.Replace("where=\"region='N'\"", "where=\"\"");
+            noFilter.Data = Sales();
+            IntPtr handle = noFilter.Handle;
+            noFilter.DrawDataGrid();
+            Assert.Equal(new[] { "3.00", "", "5.00" }, Cells(noFilter)[0]);
+        }
+
+        [Fact]
+        public void NothingIsDrawnWithoutALayout()
+        {
+            PanelReporter reporter = new PanelReporter();
+            IntPtr handle = reporter.Handle;
+            reporter.DrawDataGrid();
+            Assert.Empty(reporter.Controls);
+        }
+
+        private class EditorService : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DialogResult Answer;
+            public object GetService(Type serviceType) { return this; }
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                ((FileSelecter)dialog).Value = "layout.xml";
+                return Answer;
+            }
+        }
+
+        [Fact]
+        public void FormatFileEditorTakesThePathChosenInFileSelecter()
+        {
+            UITypeEditor editor = (UITypeEditor)TypeDescriptor.GetProperties(typeof(PanelReporter))["FormatFile"].GetEditor(typeof(UITypeEditor));
+            Assert.Equal(UITypeEditorEditStyle.Modal, editor.GetEditStyle(null));
+            Assert.Equal("layout.xml", editor.EditValue(null, new EditorService { Answer = DialogResult.OK }, "old.xml"));
+            Assert.Equal("old.xml", editor.EditValue(null, new EditorService { Answer = DialogResult.Cancel }, "old.xml"));
+        }
+    }
+}
