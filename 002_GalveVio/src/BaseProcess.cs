@@ -640,9 +640,9 @@ namespace GalveVio
 
         private static String DebugLogPath = "debug.log";
 
-        public static String BACMainURL = "https://fapi.binance.com/";
-        public static String HBPMainURL = "https://api.btcgateway.pro/";
-        public static String OKPMainURL = "https://www.okex.com/";
+        public static String BACMainURL { get { return GetGBLConfig().BACMainURL; } }
+        public static String HBPMainURL { get { return GetGBLConfig().HBPMainURL; } }
+        public static String OKPMainURL { get { return GetGBLConfig().OKPMainURL; } }
 
         public static void DebugLog(String ReportString)
         {

@@ -110,7 +110,7 @@ namespace GalveVio
                                 hbwebsocket.Dispose();
                             }
                             
-                            hbwebsocket = new WebSocket("wss://api.huobipro.com/ws", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            hbwebsocket = new WebSocket(BaseProcess.GetGBLConfig().HBWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             // Handlers are attached before Open so the Opened event, which starts
                             // the sub watcher, cannot be missed.
                             hbwebsocket.Opened += Hbwebsocket_Opened;
@@ -141,7 +141,7 @@ namespace GalveVio
                                     // The combined stream also carries kline_1m messages.
                                     // BAWs_MessageReceived ignores them because their stream name
                                     // has no "depth".
-                                    WebSocket websocket = new WebSocket("wss://stream.binance.com:9443/stream?streams=" + hashkey.ToLower() + "@depth5@100ms/" + hashkey.ToLower() + "@kline_1m", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                                    WebSocket websocket = new WebSocket(BaseProcess.GetGBLConfig().BAWsURL + hashkey.ToLower() + "@depth5@100ms/" + hashkey.ToLower() + "@kline_1m", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                                     // WebSocketID carries the pair key so BAWs_Closed can tell
                                     // which table entry to remove.
                                     websocket.WebSocketID = hashkey;
@@ -165,7 +165,7 @@ namespace GalveVio
                                             websocket.Close();
                                             websocket.Dispose();
                                         }
-                                        websocket = new WebSocket("wss://stream.binance.com:9443/stream?streams=" + hashkey.ToLower() + "@depth5@100ms/" + hashkey.ToLower() + "@kline_1m", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                                        websocket = new WebSocket(BaseProcess.GetGBLConfig().BAWsURL + hashkey.ToLower() + "@depth5@100ms/" + hashkey.ToLower() + "@kline_1m", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                                         websocket.WebSocketID = hashkey;
                                         websocket.Opened += BAWs_Opened;
                                         websocket.Closed += BAWs_Closed;
@@ -188,7 +188,7 @@ namespace GalveVio
                                 okwebsocket.Close();
                                 okwebsocket.Dispose();
                             }
-                            okwebsocket = new WebSocket("wss://real.okex.com:8443/ws/v3", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            okwebsocket = new WebSocket(BaseProcess.GetGBLConfig().OKWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             okwebsocket.Opened += Okwebsocket_Opened;
                             okwebsocket.Closed += Okwebsocket_Closed;
                             okwebsocket.Error += Okwebsocket_Error;
@@ -213,7 +213,7 @@ namespace GalveVio
                                 hbpwebsocket.Close();
                                 hbpwebsocket.Dispose();
                             }
-                            hbpwebsocket = new WebSocket("wss://api.hbdm.com/linear-swap-ws", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            hbpwebsocket = new WebSocket(BaseProcess.GetGBLConfig().HBPWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             hbpwebsocket.Opened += Hbpwebsocket_Opened;
                             hbpwebsocket.Closed += Hbpwebsocket_Closed;
                             hbpwebsocket.Error += Hbpwebsocket_Error;
@@ -229,7 +229,7 @@ namespace GalveVio
                                 hbpfundwebsocket.Close();
                                 hbpfundwebsocket.Dispose();
                             }
-                            hbpfundwebsocket = new WebSocket("wss://api.hbdm.com/linear-swap-notification", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            hbpfundwebsocket = new WebSocket(BaseProcess.GetGBLConfig().HBPFundWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             hbpfundwebsocket.Opened += Hbpfundwebsocket_Opened;
                             hbpfundwebsocket.Closed += Hbpfundwebsocket_Closed;
                             hbpfundwebsocket.Error += Hbpfundwebsocket_Error;
@@ -247,7 +247,7 @@ namespace GalveVio
                                 bacwebsocket.Close();
                                 bacwebsocket.Dispose();
                             }
-                            bacwebsocket = new WebSocket("wss://fstream.binance.com/ws", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            bacwebsocket = new WebSocket(BaseProcess.GetGBLConfig().BACWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             bacwebsocket.Opened += Bacwebsocket_Opened;
                             bacwebsocket.Closed += Bacwebsocket_Closed;
                             bacwebsocket.Error += Bacwebsocket_Error;
@@ -261,7 +261,7 @@ namespace GalveVio
                                 bacfundwebsocket.Close();
                                 bacfundwebsocket.Dispose();
                             }
-                            bacfundwebsocket = new WebSocket("wss://fstream.binance.com/ws", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            bacfundwebsocket = new WebSocket(BaseProcess.GetGBLConfig().BACWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             bacfundwebsocket.Opened += Bacfundwebsocket_Opened;
                             bacfundwebsocket.Closed += Bacfundwebsocket_Closed;
                             bacfundwebsocket.Error += Bacfundwebsocket_Error;
@@ -279,7 +279,7 @@ namespace GalveVio
                                 okpwebsocket.Close();
                                 okpwebsocket.Dispose();
                             }
-                            okpwebsocket = new WebSocket("wss://real.okex.com:8443/ws/v3", "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
+                            okpwebsocket = new WebSocket(BaseProcess.GetGBLConfig().OKWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, 0);
                             okpwebsocket.Opened += Okpwebsocket_Opened;
                             okpwebsocket.Closed += Okpwebsocket_Closed;
                             okpwebsocket.Error += Okpwebsocket_Error;
