@@ -23,7 +23,7 @@ namespace Tests.GalveVio
             SMTPConfigInfo sci = new SMTPConfigInfo
             {
                 SmtpServer = "127.0.0.1", SmtpPort = SmtpPort, SmtpAccount = "monitor@example.com", SmtpPassword = "x",
-                PriceDiffNotice = 0.2m, NoticeCacheTime = 3600, EmailReciveAddr = "trader@example.com", EnableNotice = true
+                PriceDiffNotice = 0.2m, NoticeCacheTime = 1, EmailReciveAddr = "trader@example.com", EnableNotice = true
             };
             Assert.True(BaseProcess.SetSMTPConfig(sci));
             AutoOrderConfigInfo aoci = new AutoOrderConfigInfo

@@ -19,7 +19,7 @@ namespace Tests.GalveVio
             return (T)target.GetType().GetField(name, Any).GetValue(target);
         }
 
-        public static object Call(Type type, object target, string name, params object[] args)
+        private static object Invoke(Type type, object target, string name, object[] args)
         {
             try
             {
@@ -33,7 +33,12 @@ namespace Tests.GalveVio
 
         public static object Call(object target, string name, params object[] args)
         {
-            return Call(target.GetType(), target, name, args);
+            return Invoke(target.GetType(), target, name, args);
+        }
+
+        public static object CallStatic(Type type, string name, params object[] args)
+        {
+            return Invoke(type, null, name, args);
         }
 
         /// <summary>
