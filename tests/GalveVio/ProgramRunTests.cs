@@ -83,6 +83,20 @@ namespace Tests.GalveVio
             Assert.Equal(13, run.OnUi(() => Ui.Get<DataGridView>(run.Main, "dgvList").Columns.Count));
         }
 
+        [Fact]
+        public void SettingsButtonOpensTheDialogWithItsTwoTabs()
+        {
+            Button settings = run.OnUi(() => Descendants(run.Main).OfType<Button>().Single(b => b.Text == "基础配置"));
+            run.Main.BeginInvoke(new Action(settings.PerformClick));
+            Func<FrmBaseConfig> dialog = () => run.OnUi(() => Application.OpenForms.OfType<FrmBaseConfig>().FirstOrDefault());
+            Assert.True(Eventually(() => dialog() != null && run.OnUi(() => dialog().Visible)));
+            string[] tabs = run.OnUi(() => Ui.Get<TabControl>(dialog(), "tcConfig").TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+            Assert.Equal(2, tabs.Length);
+            Assert.Equal("127.0.0.1", run.OnUi(() => Ui.Get<TextBox>(dialog(), "txtSmtpServer").Text));
+            run.OnUi(() => { dialog().Close(); return true; });
+            Assert.True(Eventually(() => dialog() == null));
+        }
+
         private static Control[] Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c))).ToArray();
