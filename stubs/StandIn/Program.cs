@@ -154,11 +154,12 @@ async Task Serve(HttpContext context, Func<ISet<string>, IEnumerable<string>> pu
 
 JsonNode Parse(string text) { try { return JsonNode.Parse(text); } catch (Exception) { return null; } }
 
-// hb: Huobi spot. sub market.btcusdt.depth.step0
-app.Map("/hb/ws", context => Serve(context,
+// Huobi market sockets (hb and hbp): gzip frames, a ping every few seconds, {"sub": channel}
+// answered "subbed", and the channel's depth pushed; coinOf takes the coin from the channel name.
+Task HuobiDepth(HttpContext context, string feed, Func<string, string> coinOf) => Serve(context,
     channels => channels.Select(ch =>
     {
-        var q = Quote(ch.Split('.')[1].Replace("usdt", ""), "hb");
+        var q = Quote(coinOf(ch), feed);
         return q == null ? null : $"{{\"ch\":\"{ch}\",\"ts\":{Now()},\"tick\":{{\"bids\":[[{Num(q[0])},1]],\"asks\":[[{Num(q[1])},1]]}}}}";
     }).Where(f => f != null),
     () => $"{{\"ping\":{Now()}}}",
@@ -168,7 +169,10 @@ app.Map("/hb/ws", context => Serve(context,
         if (sub == null) return null;
         channels.Add(sub);
         return $"{{\"id\":\"{Parse(text)?["id"]}\",\"status\":\"ok\",\"subbed\":\"{sub}\",\"ts\":{Now()}}}";
-    }, Gzip));
+    }, Gzip);
+
+// hb: Huobi spot. sub market.btcusdt.depth.step0
+app.Map("/hb/ws", context => HuobiDepth(context, "hb", ch => ch.Split('.')[1].Replace("usdt", "")));
 
 // ba: Binance spot, one socket a pair, its streams in the address.
 app.Map("/ba/stream", context =>
@@ -207,20 +211,7 @@ app.Map("/okex/ws/v3", context => Serve(context,
     }, Deflate));
 
 // hbp: Huobi linear swap depth. sub market.BTC-USDT.depth.step6
-app.Map("/hbp/linear-swap-ws", context => Serve(context,
-    channels => channels.Select(ch =>
-    {
-        var q = Quote(ch.Split('.')[1].Split('-')[0], "hbp");
-        return q == null ? null : $"{{\"ch\":\"{ch}\",\"ts\":{Now()},\"tick\":{{\"bids\":[[{Num(q[0])},1]],\"asks\":[[{Num(q[1])},1]]}}}}";
-    }).Where(f => f != null),
-    () => $"{{\"ping\":{Now()}}}",
-    (text, channels) =>
-    {
-        var sub = Parse(text)?["sub"]?.ToString();
-        if (sub == null) return null;
-        channels.Add(sub);
-        return $"{{\"id\":\"{Parse(text)?["id"]}\",\"status\":\"ok\",\"subbed\":\"{sub}\",\"ts\":{Now()}}}";
-    }, Gzip));
+app.Map("/hbp/linear-swap-ws", context => HuobiDepth(context, "hbp", ch => ch.Split('.')[1].Split('-')[0]));
 
 // hbp funding: Huobi linear swap notifications. sub public.BTC-USDT.funding_rate
 app.Map("/hbp/linear-swap-notification", context => Serve(context,

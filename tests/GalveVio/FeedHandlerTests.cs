@@ -28,26 +28,25 @@ namespace Tests.GalveVio
                 BaseProcess.MarketDataTable.Remove(key);
         }
 
-        private static byte[] Gzip(string text)
+        private static byte[] Compress(string text, Func<Stream, Stream> compressor)
         {
             MemoryStream output = new MemoryStream();
-            using (GZipStream gzip = new GZipStream(output, CompressionMode.Compress))
+            using (Stream stream = compressor(output))
             {
                 byte[] bytes = Encoding.UTF8.GetBytes(text);
-                gzip.Write(bytes, 0, bytes.Length);
+                stream.Write(bytes, 0, bytes.Length);
             }
             return output.ToArray();
         }
 
+        private static byte[] Gzip(string text)
+        {
+            return Compress(text, s => new GZipStream(s, CompressionMode.Compress));
+        }
+
         private static byte[] Deflate(string text)
         {
-            MemoryStream output = new MemoryStream();
-            using (DeflateStream deflate = new DeflateStream(output, CompressionMode.Compress))
-            {
-                byte[] bytes = Encoding.UTF8.GetBytes(text);
-                deflate.Write(bytes, 0, bytes.Length);
-            }
-            return output.ToArray();
+            return Compress(text, s => new DeflateStream(s, CompressionMode.Compress));
         }
 
         private static void Binary(string handler, byte[] frame)
