@@ -65,7 +65,7 @@ namespace FuncUtility
         /// </summary>
         public static long Unix_TimeStamp(DateTime date)
         {
-            return (long)(date - new DateTime(1970, 1, 1)).TotalSeconds;
+            return (long)(date - UnixEpoch).TotalSeconds;
         }
 
         /// <summary>

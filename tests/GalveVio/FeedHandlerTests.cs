@@ -63,7 +63,7 @@ namespace Tests.GalveVio
         {
             MarketDataInfo info = BaseProcess.MarketDataTable[key];
             Assert.Equal(key, info.HashKey);
-            Assert.True(GalveVioUtils.Fresh(info.UpdateTime) || info.UpdateTime == 0);
+            Assert.True(FuncUtility.Utils.Unix_TimeStamp(DateTime.UtcNow) - info.UpdateTime < 10);
             return info.Bids1Price + "/" + info.Asks1Price + "/" + info.FundingFee;
         }
 
@@ -124,14 +124,6 @@ namespace Tests.GalveVio
             Assert.Equal(count, BaseProcess.MarketDataTable.Count);
             Assert.False(BaseProcess.MarketDataTable.ContainsKey("NOPE-USDT-HBP"));
             Assert.True(MarketDataClient.DepthConnectedTable.ContainsKey("NOPE-USDT-HBP"));
-        }
-    }
-
-    internal static class GalveVioUtils
-    {
-        public static bool Fresh(long updateTime)
-        {
-            return FuncUtility.Utils.Unix_TimeStamp(DateTime.UtcNow) - updateTime < 10;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -52,7 +53,7 @@ namespace Tests.GalveVio
             {
                 timer.Tick += delegate
                 {
-                    foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                    foreach (Form form in Application.OpenForms.OfType<Form>().ToList())
                     {
                         if (form.GetType().Name == "MessageBoxForm")
                         {
@@ -65,12 +66,6 @@ namespace Tests.GalveVio
                 action();
             }
             return texts;
-        }
-
-        private static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form form in forms)
-                yield return form;
         }
 
         /// <summary>
