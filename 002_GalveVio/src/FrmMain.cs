@@ -248,13 +248,13 @@ namespace GalveVio
                                                                         // direction, then the other diff as 清仓差价, then
                                                                         // funding times 100. Example: a FundingFee of 0.0001
                                                                         // shows as 0.01%.
-                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现多期空</td><td>" + ri.PriceDiffRev + "%</td><td>" + ri.PriceDiff + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>");
+                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现多期空</td><td>" + ri.PriceDiffRev + "%</td><td>" + ri.PriceDiff + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>\r\n");
                                                                         findcount++;
                                                                     }
                                                                 }
                                                                 else if (ri.PriceDiff >= sci.PriceDiffNotice && BaseProcess.IsHoldDiffReverseForNotice(ri.RowID, ri.PriceDiff, sci.DiffTimeLen))
                                                                 {
-                                                                    sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现空期多</td><td>" + ri.PriceDiff + "%</td><td>" + ri.PriceDiffRev + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>");
+                                                                    sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现空期多</td><td>" + ri.PriceDiff + "%</td><td>" + ri.PriceDiffRev + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>\r\n");
                                                                     findcount++;
                                                                 }
                                                             }
@@ -267,7 +267,7 @@ namespace GalveVio
                                                                 {
                                                                     if (ri.PriceDiff >= sci.PriceDiffNotice && BaseProcess.IsHoldDiffReverseForNotice(ri.RowID, ri.PriceDiff,sci.DiffTimeLen))
                                                                     {
-                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现空期多</td><td>" + ri.PriceDiff + "%</td><td>" + ri.PriceDiffRev + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>");
+                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现空期多</td><td>" + ri.PriceDiff + "%</td><td>" + ri.PriceDiffRev + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>\r\n");
                                                                         findcount++;
                                                                     }
 
@@ -276,7 +276,7 @@ namespace GalveVio
                                                                 {
                                                                     if (0 - ri.PriceDiffRev >= sci.PriceDiffNotice && BaseProcess.IsHoldDiffPositiveForNotice(ri.RowID, ri.PriceDiffRev,sci.DiffTimeLen))
                                                                     {
-                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现多期空</td><td>" + ri.PriceDiffRev + "%</td><td>" + ri.PriceDiff + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>");
+                                                                        sbNotice.Append("<tr><td>" + ri.Symbol + "</td><td>" + ri.SpotExchange + "</td><td>" + ri.FutureExchange + "</td><td>现多期空</td><td>" + ri.PriceDiffRev + "%</td><td>" + ri.PriceDiff + "%</td><td>" + (ri.FundingFee * 100) + "%</td></tr>\r\n");
                                                                         findcount++;
                                                                     }
                                                                 }

@@ -145,8 +145,13 @@ namespace Tests.GalveVio
         [Fact]
         public void AlertMailGoesOutWhenASpreadPassesTheThreshold()
         {
-            Assert.True(Eventually(() => run.MailCount > 0));
-            string mail = File.ReadAllText(Directory.GetFiles(run.MailDir)[0]);
+            // All seven pairings past 0.2 (six BTC, one DOGE) in one mail: its body passes an SMTP
+            // line's 1000 bytes unless the rows are on lines of their own.
+            Func<string> full = () => Directory.GetFiles(run.MailDir).Select(File.ReadAllText)
+                .FirstOrDefault(m => m.Split(new[] { "<tr><td>" }, StringSplitOptions.None).Length - 1 == 7);
+            Assert.True(Eventually(() => full() != null));
+            string mail = full();
+            Assert.Contains("<tr><td>DOGE-USDT</td><td>币安现货</td><td>币安永续</td><td>现多期空</td>", mail);
             Assert.Contains("trader@example.com", mail);
             Assert.Contains("邮件发送成功", File.ReadAllText(Utils.GetMapPath("emailsuccess.log")));
         }
