@@ -45,12 +45,14 @@ namespace Tests.ControlLibs
                 // A second dot only where the selection covers the first.
                 Assert.False(Accepts(box, "1.2", 3, '.'));
                 Assert.True(Accepts(box, "1.2", 0, '.', 2));
+                Assert.False(Accepts(box, "1.2", 1, '.'));
                 Assert.False(Accepts(box, "12345", 2, '.'));
                 Assert.True(Accepts(box, "12345", 3, '.'));
                 // Minus: once, and only in front.
                 Assert.True(Accepts(box, "12", 0, '-'));
                 Assert.False(Accepts(box, "-12", 0, '-'));
                 Assert.False(Accepts(box, "-12", 0, '7'));
+                Assert.False(Accepts(box, "12", 2, '-'));
 
                 box.DecimalDigits = 0;
                 Assert.False(Accepts(box, "12", 1, '.'));
@@ -77,7 +79,7 @@ namespace Tests.ControlLibs
             box.Text = "-";
             lostFocus.Invoke(box, new object[] { EventArgs.Empty });
             Assert.Equal("-", box.Text);
-            Assert.Throws<FormatException>(() => box.Number);
+            Assert.Equal(0m, box.Number);
         }
 
         [Fact]
@@ -99,8 +101,13 @@ namespace Tests.ControlLibs
             Assert.Equal(string.Format((string)pattern.GetValue(null), 3), match);
             Assert.Matches(match, "12.345");
             Assert.DoesNotMatch(match, "12.3456");
-            Assert.DoesNotMatch(match, "-12");
+            Assert.Matches(match, "-12");
             Assert.DoesNotMatch(match, "1a");
+            Assert.DoesNotMatch(match, "1a2");
+            box.DecimalDigits = 0;
+            match = (string)typeof(SignedNumberTextBoxEx).GetProperty("MatchString", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+            Assert.Matches(match, "465");
+            Assert.DoesNotMatch(match, "4.5");
         }
     }
 }

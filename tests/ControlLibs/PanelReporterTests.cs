@@ -33,6 +33,30 @@ namespace Tests.ControlLibs
             "</RowHeader>" +
             "</repert>";
 
+        // Three levels of column and of row headers, and a row header after a parent one.
+        private const string NestedLayout =
+            "<repert>" +
+            "<Name text=\"\" width=\"400\" height=\"30\" align=\"center\"/>" +
+            "<SubName text=\"\" width=\"400\" height=\"20\" align=\"left\"/>" +
+            "<TableCorner text=\"\" width=\"100\" height=\"90\"/>" +
+            "<ColumnHeader text=\"全年\" width=\"10\" height=\"30\" action=\"none\" where=\"\">" +
+            "<ColumnHeader text=\"上半年\" width=\"10\" height=\"30\" action=\"none\" where=\"\">" +
+            "<ColumnHeader text=\"Q1\" width=\"50\" height=\"30\" action=\"none\" where=\"region='E'\"/>" +
+            "<ColumnHeader text=\"Q2\" width=\"60\" height=\"30\" action=\"none\" where=\"region='N'\"/>" +
+            "</ColumnHeader>" +
+            "<ColumnHeader text=\"下半年\" width=\"70\" height=\"60\" action=\"none\" where=\"region='E'\"/>" +
+            "</ColumnHeader>" +
+            "<RowHeader text=\"R\" width=\"40\" height=\"10\" action=\"sum\" on=\"\" where=\"\">" +
+            "<RowHeader text=\"R2\" width=\"80\" height=\"30\" action=\"sum\" on=\"qty\" where=\"\"/>" +
+            "<RowHeader text=\"R1\" width=\"40\" height=\"10\" action=\"sum\" on=\"\" where=\"\">" +
+            "<RowHeader text=\"a\" width=\"40\" height=\"20\" action=\"sum\" on=\"qty\" where=\"product='A'\"/>" +
+            "<RowHeader text=\"b\" width=\"40\" height=\"25\" action=\"sum\" on=\"qty\" where=\"product='B'\"/>" +
+            "</RowHeader>" +
+            "<RowHeader text=\"R3\" width=\"80\" height=\"15\" action=\"sum\" on=\"qty\" where=\"\"/>" +
+            "</RowHeader>" +
+            "<RowHeader text=\"S\" width=\"120\" height=\"25\" action=\"sum\" on=\"qty\" where=\"\"/>" +
+            "</repert>";
+
         private static DataTable Sales()
         {
             DataTable table = new DataTable();
@@ -47,13 +71,13 @@ namespace Tests.ControlLibs
             return table;
         }
 
-        private static PanelReporter Report(DataTable data, string file = null)
+        private static PanelReporter Report(DataTable data, string file = null, string layout = Layout)
         {
             PanelReporter reporter = new PanelReporter();
             if (file != null)
                 reporter.FormatFile = file;
             else
-                reporter.FormatContent = Layout;
+                reporter.FormatContent = layout;
             reporter.Data = data;
             IntPtr handle = reporter.Handle;
             reporter.DrawDataGrid();
@@ -110,6 +134,15 @@ namespace Tests.ControlLibs
             Assert.Equal(new[] { "金额", "A", "11.00", "33.00", "22.00" }, texts(4));
             Assert.Equal("/1", merges(4, 0));
             Assert.Equal(new[] { "B", "0.00", "0.00", "10.00" }, texts(5));
+
+            // No title row for an empty title, and texts are escaped in the workbook.
+            reporter = Report(Sales(), null, Layout.Replace("销售报表", "").Replace("项目", "R&amp;D &lt;1&gt;"));
+            reporter.ExportExcel(xls);
+            book.Load(xls);
+            table = (XmlElement)book.SelectSingleNode("//ss:Table", ns);
+            rows = table.SelectNodes("ss:Row", ns);
+            Assert.Equal(rows.Count.ToString(), table.GetAttribute("ExpandedRowCount", ns.LookupNamespace("ss")));
+            Assert.Equal("R&D <1>", texts(0)[0]);
             Directory.Delete(dir, true);
         }
 
@@ -127,6 +160,17 @@ namespace Tests.ControlLibs
             Assert.Equal(new Point(70, 125), header("金额pos A".Replace(" ", "")).Location);
             Assert.Equal(ContentAlignment.MiddleCenter, ((Label)header("销售报表")).TextAlign);
             Assert.Equal(new Point(130, 100), reporter.Controls.OfType<GridTextBox>().First().Location);
+
+            reporter = Report(Sales(), null, NestedLayout);
+            Assert.Equal(180, header("全年").Width);
+            Assert.Equal(110, header("全年pos上半年").Width);
+            Assert.Equal(new Point(220, 70), header("全年pos下半年").Location);
+            Assert.Equal(new Point(160, 100), header("全年posQ2").Location);
+            Assert.Equal(45, header("RposR1").Height);
+            Assert.Equal(new Point(50, 205), header("RposR3").Location);
+            Assert.Equal(90, header("R").Height);
+            Assert.Equal(new Point(10, 220), header("S").Location);
+            Assert.Equal(new[] { 130, 160, 180, 205, 220 }, reporter.Controls.OfType<GridTextBox>().Select(c => c.Top).Distinct().OrderBy(y => y));
         }
 
         [Fact]

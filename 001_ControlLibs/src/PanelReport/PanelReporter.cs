@@ -15,6 +15,7 @@ using System.Windows.Forms.Design;
 using System.Runtime.InteropServices;
 
 using System.Web;
+using System.Security;
 
 namespace ControlLibs.PanelReport
 {
@@ -434,11 +435,12 @@ namespace ControlLibs.PanelReport
                     if (xn.ChildNodes.Count > 0)//表名该节点有下级节点
                     {
                         //转移到下一行
-                        StartY = StartY + headerCell.Height;
+                        int ChildStartY = StartY + headerCell.Height;
                         //递归
-                        int ChildChildWidthSum = headerCell.Width;
-                        DrawColunmHeaderChild(xn.ChildNodes, StartX, StartY, ref ChildChildWidthSum, ref FullPath);
-                        headerCell.Width = ChildWidthSum;//纠正当前节点的宽度为它所有子节点宽度之和
+                        int ChildChildWidthSum = 0;
+                        DrawColunmHeaderChild(xn.ChildNodes, StartX, ChildStartY, ref ChildChildWidthSum, ref FullPath);
+                        ChildWidthSum = ChildWidthSum - headerCell.Width + ChildChildWidthSum;
+                        headerCell.Width = ChildChildWidthSum;//纠正当前节点的宽度为它所有子节点宽度之和
                         
                     }
                     else
@@ -569,12 +571,13 @@ namespace ControlLibs.PanelReport
                     this.Controls.Add(headerCell);
                     // StartY is advanced before the children are laid out, so the children are
                     // passed StartY - Height to begin level with this header, one column to the
-                    // right.
+                    // right; a parent then moves StartY on by its children's total instead.
                     StartY = StartY + headerCell.Height;
                     if (xn.ChildNodes.Count > 0)//表名该节点有下级节点
                     {
                         int ChildHeightSum = 0;
                         DrawRowHeaderChild(xn.ChildNodes, StartX + headerCell.Width, StartY - headerCell.Height, ref ChildHeightSum, ref FullPath);
+                        StartY = StartY - headerCell.Height + ChildHeightSum;
                         // Top-level row headers take the total height of their children; leaf rows
                         // keep their own height and are added to FinalRowList in top-to-bottom
                         // order.
@@ -625,10 +628,12 @@ namespace ControlLibs.PanelReport
                     {
                         //递归
                         int ChildChildHeightSum = 0;
-                        // The nested sum is not read back. The parent's height is set to the
-                        // running total at its own level, including itself.
+                        // The parent's own height is replaced by its children's total, in its
+                        // level's running sum and in where its next sibling starts.
                         DrawRowHeaderChild(xn.ChildNodes, StartX + headerCell.Width, StartY-headerCell.Height, ref ChildChildHeightSum, ref FullPath);
-                        headerCell.Height = ChildHeightSum;//纠正当前节点的高度为它所有子节点高度之和
+                        ChildHeightSum = ChildHeightSum - headerCell.Height + ChildChildHeightSum;
+                        StartY = StartY - headerCell.Height + ChildChildHeightSum;
+                        headerCell.Height = ChildChildHeightSum;//纠正当前节点的高度为它所有子节点高度之和
                     }
                     else
                     {
@@ -703,7 +708,7 @@ namespace ControlLibs.PanelReport
             int NameRow = 0;
             
             // Each non-empty title or subtitle adds a leading sheet row, and this count feeds
-            // ExpandedRowCount. The title row is written even when its text is empty.
+            // ExpandedRowCount.
             if (NameNode.Attributes["text"].Value != "")
             {
                 NameRow++;
@@ -724,29 +729,32 @@ namespace ControlLibs.PanelReport
             StrB.Append("<Styles>");
             StrB.Append("<Style ss:ID=\"defaultstyle\"><Alignment ss:Horizontal=\"Center\" ss:Vertical=\"Center\"/><Borders><Border ss:Position=\"Bottom\" ss:LineStyle=\"Continuous\" ss:Weight=\"1\"/><Border ss:Position=\"Left\" ss:LineStyle=\"Continuous\" ss:Weight=\"1\"/><Border ss:Position=\"Right\" ss:LineStyle=\"Continuous\" ss:Weight=\"1\"/><Border ss:Position=\"Top\" ss:LineStyle=\"Continuous\" ss:Weight=\"1\"/></Borders><Font ss:FontName=\"宋体\" x:CharSet=\"134\" ss:Size=\"12\" ss:Color=\"#000000\"/><Interior ss:Color=\"#FFFFFF\" ss:Pattern=\"Solid\"/></Style>");
             StrB.Append("</Styles>");
-            StrB.Append("<Worksheet ss:Name=\"" + NameStr + "\">"); 
+            StrB.Append("<Worksheet ss:Name=\"" + SecurityElement.Escape(NameStr) + "\">"); 
             // Sheet width is the row-header depth plus one column per leaf column. Height is the
             // column-header depth plus the leaf rows plus the title rows. Example: 2 row levels
             // and 5 leaf columns give 7 columns.
             StrB.Append("<Table ss:ExpandedColumnCount=\"" + (RowDepth + FinalColumnList.Count) + "\" ss:ExpandedRowCount=\"" + (ColumnDepth + FinalRowList.Count+NameRow) + "\" x:FullColumns=\"1\" x:FullRows=\"1\" ss:StyleID=\"defaultstyle\" ss:DefaultColumnWidth=\"54\" ss:DefaultRowHeight=\"13.5\">"); 
 
            //标题头
-            StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"" + (System.Convert.ToDecimal(NameNode.Attributes["height"].Value) * new decimal(0.75)).ToString("0.00") + "\" ss:StyleID=\"defaultstyle\">"); 
-            StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth + FinalColumnList.Count-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">"+NameNode.Attributes["text"].Value+"</Data></Cell>"); 
-            StrB.Append("</Row>");
+            if (NameNode.Attributes["text"].Value != "")
+            {
+                StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"" + (System.Convert.ToDecimal(NameNode.Attributes["height"].Value) * new decimal(0.75)).ToString("0.00") + "\" ss:StyleID=\"defaultstyle\">"); 
+                StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth + FinalColumnList.Count-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">"+SecurityElement.Escape(NameNode.Attributes["text"].Value)+"</Data></Cell>"); 
+                StrB.Append("</Row>");
+            }
 
             if (SubNameNode.Attributes["text"].Value.Trim() != "")
             {
                 //标题头
                 StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"" + (System.Convert.ToDecimal(SubNameNode.Attributes["height"].Value) * new decimal(0.75)).ToString("0.00") + "\" ss:StyleID=\"defaultstyle\">");
-                StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth + FinalColumnList.Count-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SubNameNode.Attributes["text"].Value + "</Data></Cell>");
+                StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth + FinalColumnList.Count-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(SubNameNode.Attributes["text"].Value) + "</Data></Cell>");
                 StrB.Append("</Row>");
             }
 
             StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">"); 
             // The corner cell covers every row-header column and every column-header level, so the
             // top-level column headers continue to its right.
-            StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth - 1) + "\" ss:MergeDown=\"" + (ColumnDepth - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + CornerNode.Attributes["text"].Value + "</Data></Cell>"); 
+            StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth - 1) + "\" ss:MergeDown=\"" + (ColumnDepth - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(CornerNode.Attributes["text"].Value) + "</Data></Cell>"); 
            
            
             
@@ -760,16 +768,16 @@ namespace ControlLibs.PanelReport
                     {
                         if (ColumnTitleArr[i].Depth < ColumnDepth)
                         {
-                            StrB.Append("<Cell ss:MergeDown=\"" + (ColumnDepth - ColumnTitleArr[i].Depth) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:MergeDown=\"" + (ColumnDepth - ColumnTitleArr[i].Depth) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data></Cell>");
                         }
                         else
                         {
-                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data></Cell>");
                         }
                     }
                     else
                     {
-                        StrB.Append("<Cell ss:MergeAcross=\"" + (ColumnTitleArr[i].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data></Cell>");
+                        StrB.Append("<Cell ss:MergeAcross=\"" + (ColumnTitleArr[i].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data></Cell>");
                     }
                 }
             } 
@@ -794,16 +802,16 @@ namespace ControlLibs.PanelReport
                         {
                             if (ColumnTitleArr[i].Depth < ColumnDepth)
                             {
-                                StrB.Append("ss:MergeDown=\"" + (ColumnDepth - ColumnTitleArr[i].Depth) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data>");
+                                StrB.Append("ss:MergeDown=\"" + (ColumnDepth - ColumnTitleArr[i].Depth) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data>");
                             }
                             else
                             {
-                                StrB.Append("ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data>");
+                                StrB.Append("ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data>");
                             }
                         }
                         else
                         {
-                            StrB.Append("ss:MergeAcross=\"" + (ColumnTitleArr[i].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + ColumnTitleArr[i].Text + "</Data>");
+                            StrB.Append("ss:MergeAcross=\"" + (ColumnTitleArr[i].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data>");
                         }
                         StrB.Append("</Cell>");
                         RowHeadNum++;
@@ -825,9 +833,9 @@ namespace ControlLibs.PanelReport
                     {
                         StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">");
                         if (RowDepth > 1)
-                            StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:MergeAcross=\"" + (RowDepth - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[i].Text) + "</Data></Cell>");
                         else
-                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[i].Text) + "</Data></Cell>");
 
                         for (int j = 0; j < FinalColumnList.Count; j++)
                         {
@@ -854,9 +862,9 @@ namespace ControlLibs.PanelReport
                         int RowHeadChildNum = 0;
                         StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">");
                         if (RowTitleArr[i].FinalChildSum > 1)
-                            StrB.Append("<Cell ss:MergeDown=\"" + (RowTitleArr[i].FinalChildSum-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:MergeDown=\"" + (RowTitleArr[i].FinalChildSum-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[i].Text) + "</Data></Cell>");
                         else
-                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[i].Text + "</Data></Cell>");
+                            StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[i].Text) + "</Data></Cell>");
 
                         for (int j = 0; j < RowTitleArr.Length; j++)
                         {
@@ -868,7 +876,7 @@ namespace ControlLibs.PanelReport
                                 if (RowHeadChildNum == 0)
                                 {
                                     RowHeadChildNum++;
-                                    StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[j].Text + "</Data></Cell>");
+                                    StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
 
                                     for (int k = 0; k < FinalColumnList.Count; k++)
                                     {
@@ -889,7 +897,7 @@ namespace ControlLibs.PanelReport
                                     // Later child rows start at a column equal to the child's
                                     // depth, which sits beside the cell merged down from the
                                     // parent.
-                                    StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\"><Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + RowTitleArr[j].Text + "</Data></Cell>");
+                                    StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\"><Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
 
                                     for (int k = 0; k < FinalColumnList.Count; k++)
                                     {

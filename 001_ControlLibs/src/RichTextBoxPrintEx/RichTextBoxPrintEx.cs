@@ -127,6 +127,9 @@ namespace ControlLibs.RichTextBoxPrintEx
 
             Marshal.FreeCoTaskMem(lpar);
 
+            // A null lParam makes the control drop the formatting data it cached for this range.
+            SendMessage(Handle, EM_FORMATRANGE, IntPtr.Zero, IntPtr.Zero);
+
             // The HDC must be released before the Graphics object is used again.
             e.Graphics.ReleaseHdc(hdc);
 

@@ -11,10 +11,9 @@ namespace ControlLibs.SignedNumberTextBoxEx
         private const int WM_PASTE = 0x0302;
         /// <summary>
         /// Only {0} is a format slot, and the doubled braces become literal regex braces; for 2
-        /// digits this gives ^[0-9]+(.[0-9]{1,2})?$. The unescaped dot matches any character, and a
-        /// leading minus is not accepted.
+        /// digits this gives ^-?[0-9]+(\.[0-9]{1,2})?$, an optional leading minus and a literal dot.
         /// </summary>
-        private static readonly string MatchStringFormat = @"^[0-9]+(.[0-9]{{1,{0}}})?$";
+        private static readonly string MatchStringFormat = @"^-?[0-9]+(\.[0-9]{{1,{0}}})?$";
 
         public SignedNumberTextBoxEx()
             : base()
@@ -53,9 +52,10 @@ namespace ControlLibs.SignedNumberTextBoxEx
                 }
                 else
                 {
-                    // Parse throws if the text is only "-" or ".", which keystrokes alone can
-                    // leave in the box.
-                    return Decimal.Parse(this.Text);
+                    // Text that is only "-" or ".", which keystrokes alone can leave in the box,
+                    // reads as zero.
+                    decimal value;
+                    return Decimal.TryParse(this.Text, out value) ? value : Decimal.Zero;
                 }
             }
         }
@@ -66,7 +66,8 @@ namespace ControlLibs.SignedNumberTextBoxEx
             {
                 if (this._matchString == string.Empty)
                 {
-                    _matchString = string.Format(MatchStringFormat, this._decimalDigits.ToString());
+                    // With no decimal places there is no fraction part: {1,0} is no valid pattern.
+                    _matchString = this._decimalDigits > 0 ? string.Format(MatchStringFormat, this._decimalDigits.ToString()) : "^-?[0-9]+$";
                 }
                 return _matchString;
             }
@@ -114,7 +115,8 @@ namespace ControlLibs.SignedNumberTextBoxEx
             if (m.Msg == WM_CHAR)
             {
                 int ascii = m.WParam.ToInt32();
-                bool isDigit = ascii > 47 && ascii < 58;
+                // Full-width digits pass too; OnKeyPress turns them into ASCII digits.
+                bool isDigit = ascii > 47 && ascii < 58 || ascii >= '０' && ascii <= '９';
                 // Backspace and Ctrl+Z, C, V and X must pass through, or editing and clipboard
                 // shortcuts would be filtered out.
                 bool isControlChar = ascii == 8
@@ -149,7 +151,7 @@ namespace ControlLibs.SignedNumberTextBoxEx
                     {
                         // A second dot is allowed only when the selection covers the existing one,
                         // so typing replaces it.
-                        if (this.SelectionStart > dotIndex || dotIndex > this.SelectionStart + this.SelectionLength)
+                        if (this.SelectionStart > dotIndex || dotIndex >= this.SelectionStart + this.SelectionLength)
                         {
                             m.WParam = IntPtr.Zero;
                         }
@@ -167,7 +169,7 @@ namespace ControlLibs.SignedNumberTextBoxEx
                 }
                 else if (isMinus)
                 {
-                    if (minusIndex != -1 && (this.Text.StartsWith("-") || this.SelectionStart != 0))
+                    if ((minusIndex != -1 && this.Text.StartsWith("-")) || this.SelectionStart != 0)
                     {
                         m.WParam = IntPtr.Zero;
                     }
@@ -179,11 +181,12 @@ namespace ControlLibs.SignedNumberTextBoxEx
             }
             else if (m.Msg == WM_PASTE)
             {
-                // Pasting is all or nothing: text that fails the pattern drops the whole paste.
+                // Pasting is all or nothing: when the text it would leave in the box fails the
+                // pattern, the whole paste is dropped.
                 IDataObject obj = Clipboard.GetDataObject();
 
                 if (!obj.GetDataPresent(DataFormats.Text) ||
-                    !Regex.IsMatch((string)obj.GetData(DataFormats.Text), MatchString))
+                    !Regex.IsMatch(this.Text.Remove(this.SelectionStart, this.SelectionLength).Insert(this.SelectionStart, (string)obj.GetData(DataFormats.Text)), MatchString))
                 {
                     m.Result = IntPtr.Zero;
                     return;
