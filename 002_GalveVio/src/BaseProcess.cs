@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Text;
 using System.Windows.Forms;
 using System.Web;
@@ -749,9 +750,10 @@ namespace GalveVio
 
         /// <summary>
         /// These tables are static. Their contents last for the whole process and are shared by
-        /// every caller.
+        /// every caller. MarketDataTable is concurrent: the symbol thread adds keys while the feeds
+        /// write prices and the grid and feed threads copy it.
         /// </summary>
-        public static Dictionary<string, MarketDataInfo> MarketDataTable = new Dictionary<string,MarketDataInfo>();
+        public static IDictionary<string, MarketDataInfo> MarketDataTable = new ConcurrentDictionary<string,MarketDataInfo>();
 
         /// <summary>
         /// Each of these maps a contract HashKey to a list of PriceDiffTimeInfo. The four lists

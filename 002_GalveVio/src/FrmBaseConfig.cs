@@ -386,20 +386,25 @@ namespace GalveVio
 
         delegate void UpdateTraderServerTestReportCallBack(string report);
         /// <summary>
-        /// This marshals the label update to the UI thread. Unlike UpdateSMTPReport, it does not
-        /// catch exceptions, so callers inside the worker's try block get their failures turned
-        /// into a report.
+        /// This marshals the label update to the UI thread. Like UpdateSMTPReport, it drops the
+        /// report when the dialog has been closed meanwhile, so the worker thread ends quietly.
         /// </summary>
         private void UpdateTraderServerTestReport(string report)
         {
-            if (this.InvokeRequired)
+            try
             {
-                UpdateTraderServerTestReportCallBack back = new UpdateTraderServerTestReportCallBack(UpdateTraderServerTestReport);
-                this.Invoke(back, new object[] { report });
+                if (this.InvokeRequired)
+                {
+                    UpdateTraderServerTestReportCallBack back = new UpdateTraderServerTestReportCallBack(UpdateTraderServerTestReport);
+                    this.Invoke(back, new object[] { report });
+                }
+                else
+                {
+                    this.lblTraderServerTestReport.Text = report;
+                }
             }
-            else
+            catch (Exception)
             {
-                this.lblTraderServerTestReport.Text = report;
             }
         }
 

@@ -70,6 +70,7 @@ namespace GalveVio
                     return strResult;
                 }
 
+                httpWebResponse.Close();
                 return "";
             }
             catch (Exception ex)
@@ -136,6 +137,7 @@ namespace GalveVio
                     return strResult;
                 }
 
+                httpWebResponse.Close();
                 return "";
             }
             catch (Exception ex)
@@ -288,6 +290,7 @@ namespace GalveVio
                     return responseBody;
                 }
 
+                httpWebResponse.Close();
                 return "";
             }
             catch (Exception ex)
@@ -346,6 +349,7 @@ namespace GalveVio
         /// <param name="CommFileName">发送文件名</param>
         public static string PostFile(string Url, string FilePath, string CommFileName)
         {
+            FileStream fileStream = null;
             try
             {
                 HttpWebResponse httpWebResponse = null;
@@ -367,12 +371,12 @@ namespace GalveVio
                 // the bytes written must match it exactly.
                 httpWebRequest.AllowWriteStreamBuffering = false;
 
-                FileStream fileStream = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
+                fileStream = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
                 BinaryReader r = new BinaryReader(fileStream);
 
                 // The tick count makes the boundary differ between calls.
                 string boundary = "----------" + DateTime.Now.Ticks.ToString("x");
-                byte[] boundarybytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "\r\n");
+                byte[] boundarybytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
 
                 StringBuilder sb = new StringBuilder();
                 sb.Append("--");
@@ -386,9 +390,9 @@ namespace GalveVio
                 // by bytes, not characters.
                 byte[] postHeaderBytes = Encoding.UTF8.GetBytes(postHeader);
 
-                // Body = header + file + trailing boundary. For example, a 15-digit hex tick count
-                // gives a 25-character boundary and a 31-byte trailer, so a 10000-byte file with a
-                // 150-byte header totals 10181.
+                // Body = header + file + closing boundary. For example, a 15-digit hex tick count
+                // gives a 25-character boundary and a 33-byte trailer, so a 10000-byte file with a
+                // 150-byte header totals 10183.
                 long length = fileStream.Length + postHeaderBytes.Length + boundarybytes.Length;
                 long fileLength = fileStream.Length;
 
@@ -444,12 +448,21 @@ namespace GalveVio
                     return strResult;
                 }
 
+                httpWebResponse.Close();
                 return "";
             }
             catch (Exception ex)
             {
                 BaseProcess.DebugLog("Error: " + ex.Message + "; Source: " + ex.Source + "; Detail: " + ex.StackTrace);
                 return "";
+            }
+            finally
+            {
+                // The file is released however the upload ends.
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                }
             }
         }
 

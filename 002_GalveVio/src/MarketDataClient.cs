@@ -25,21 +25,23 @@ namespace GalveVio
         /// <summary>
         /// Maps a pair key such as "BTC-USDT-HB" to the local time its last depth message arrived.
         /// The sub watchers read it and resubscribe a pair whose stamp is more than 30 seconds old.
+        /// Both connected tables are synchronized, as every socket's event thread and the watchers
+        /// write them.
         /// </summary>
-        public static Hashtable DepthConnectedTable = new Hashtable();
+        public static Hashtable DepthConnectedTable = Hashtable.Synchronized(new Hashtable());
         /// <summary>
         /// Same as DepthConnectedTable but stamped by funding rate messages. The sub watchers give
         /// these keys a 180 second window before resubscribing.
         /// </summary>
-        public static Hashtable FundingFeeRateConnectedTable = new Hashtable();
+        public static Hashtable FundingFeeRateConnectedTable = Hashtable.Synchronized(new Hashtable());
         private static WebSocket hbwebsocket = null;
         private static WebSocket okwebsocket = null;
         /// <summary>
         /// One spot socket per pair for "ba", keyed by the uppercase pair without dash, e.g.
         /// "BTCUSDT". BAWs_Closed removes an entry so the next pass of the "ba" thread opens it
-        /// again.
+        /// again; synchronized, as those two run on different threads.
         /// </summary>
-        private static Hashtable bawebsocket = new Hashtable();
+        private static Hashtable bawebsocket = Hashtable.Synchronized(new Hashtable());
         private static WebSocket hbpwebsocket = null;
         private static WebSocket hbpfundwebsocket = null;
         private static WebSocket okpwebsocket = null;
@@ -486,7 +488,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(OkpSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -496,14 +498,16 @@ namespace GalveVio
 
         /// <summary>
         /// Resubscribes OK perpetual depth and funding channels that have gone silent. It ends once
-        /// okpwebsocket is no longer Open; the next Opened starts another watcher.
+        /// okpwebsocket is no longer Open or is another socket; the next Opened starts another
+        /// watcher.
         /// </summary>
-        private static void OkpSubWatch()
+        private static void OkpSubWatch(object sender)
         {
             UpdateReport("okp websocket sub monitoring stard");
-            // Reads the static field each time, so after a reconnect the loop checks whatever
-            // socket is current.
-            while (okpwebsocket != null && okpwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (okpwebsocket != null && okpwebsocket == watched && okpwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -696,7 +700,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(BacSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -708,10 +712,13 @@ namespace GalveVio
         /// Watcher for "bac" depth subscriptions. Unlike the OK watcher, its 10 second sleep sits
         /// outside try, so it also applies after a failure.
         /// </summary>
-        private static void BacSubWatch()
+        private static void BacSubWatch(object sender)
         {
             UpdateReport("bac websocket sub monitoring start");
-            while (bacwebsocket != null && bacwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (bacwebsocket != null && bacwebsocket == watched && bacwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -863,7 +870,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(BacfundSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -871,10 +878,13 @@ namespace GalveVio
             }
         }
 
-        private static void BacfundSubWatch()
+        private static void BacfundSubWatch(object sender)
         {
             UpdateReport("bacfund websocket sub monitoring start");
-            while (bacfundwebsocket != null && bacfundwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (bacfundwebsocket != null && bacfundwebsocket == watched && bacfundwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -1034,7 +1044,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(HbpfundSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -1046,10 +1056,13 @@ namespace GalveVio
         /// Watcher for Huobi perpetual funding subscriptions. It checks every second, against a 180
         /// second silence window.
         /// </summary>
-        private static void HbpfundSubWatch()
+        private static void HbpfundSubWatch(object sender)
         {
             UpdateReport("hbpfund websocket sub monitoring start");
-            while (hbpfundwebsocket != null && hbpfundwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (hbpfundwebsocket != null && hbpfundwebsocket == watched && hbpfundwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -1201,7 +1214,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(HbpSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -1213,10 +1226,13 @@ namespace GalveVio
         /// Depth watcher for Huobi perpetuals. It runs every second; a pair is resubscribed after
         /// 30 seconds without a depth frame.
         /// </summary>
-        private static void HbpSubWatch()
+        private static void HbpSubWatch(object sender)
         {
             UpdateReport("hbp websocket sub monitoring start");
-            while (hbpwebsocket != null && hbpwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (hbpwebsocket != null && hbpwebsocket == watched && hbpwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -1376,7 +1392,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(OkSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -1388,10 +1404,13 @@ namespace GalveVio
         /// Spot OK depth watcher, checking every 10 seconds with a 30 second silence window. It
         /// subscribes "spot/depth5:BTC-USDT" style arguments.
         /// </summary>
-        private static void OkSubWatch()
+        private static void OkSubWatch(object sender)
         {
             UpdateReport("ok websocket sub monitoring stard");
-            while (okwebsocket != null && okwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (okwebsocket != null && okwebsocket == watched && okwebsocket.State == WebSocketState.Open)
             {
                 try
                 {
@@ -1643,7 +1662,7 @@ namespace GalveVio
                 Thread.Sleep(2000);
                 Thread swthread = new Thread(HbSubWatch);
                 swthread.IsBackground = true;
-                swthread.Start();
+                swthread.Start(sender);
             }
             catch (Exception ex)
             {
@@ -1654,10 +1673,13 @@ namespace GalveVio
         /// <summary>
         /// Spot Huobi depth watcher, checking every second with a 30 second silence window.
         /// </summary>
-        private static void HbSubWatch()
+        private static void HbSubWatch(object sender)
         {
             UpdateReport("hb websocket sub monitoring start");
-            while (hbwebsocket != null && hbwebsocket.State == WebSocketState.Open)
+            // The socket this watcher was started for: after a reconnect, the new socket's
+            // Opened starts its own watcher and this one ends.
+            WebSocket watched = (WebSocket)sender;
+            while (hbwebsocket != null && hbwebsocket == watched && hbwebsocket.State == WebSocketState.Open)
             {
                 try
                 {

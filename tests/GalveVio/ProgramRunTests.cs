@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Security.Authentication;
 using System.Threading;
 using System.Windows.Forms;
 using FuncUtility;
 using GalveVio;
+using WebSocket4Net;
 using Xunit;
+using WebSocket = global::GalveVio.WebSocket;
 
 namespace Tests.GalveVio
 {
@@ -132,11 +136,44 @@ namespace Tests.GalveVio
         }
 
         [Fact]
+        public void AWatcherEndsWhenItsSocketIsReplaced()
+        {
+            // A reconnect replaces the hb socket while a watcher runs for the old one.
+            FieldInfo hb = typeof(MarketDataClient).GetField("hbwebsocket", BindingFlags.Static | BindingFlags.NonPublic);
+            Func<WebSocket> current = () => (WebSocket)hb.GetValue(null);
+            Assert.True(Eventually(() => current() != null && current().State == WebSocketState.Open));
+            WebSocket first = current();
+            WebSocket second = new WebSocket(BaseProcess.GetGBLConfig().HBWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls12, 0);
+            second.Open();
+            Assert.True(Eventually(() => second.State == WebSocketState.Open));
+            Exception error = null;
+            Thread watcher = new Thread(() =>
+            {
+                try { Ui.CallStatic(typeof(MarketDataClient), "HbSubWatch", first); }
+                catch (Exception ex) { error = ex; }
+            });
+            watcher.IsBackground = true;
+            watcher.Start();
+            Assert.False(watcher.Join(1500));
+            hb.SetValue(null, second);
+            try
+            {
+                Assert.True(watcher.Join(5000));
+                Assert.Null(error);
+            }
+            finally
+            {
+                hb.SetValue(null, first);
+                second.Close();
+            }
+        }
+
+        [Fact]
         public void GridShowsTheSpreadOfEachPairing()
         {
             Func<object[]> row = () => run.OnUi(() => Ui.Get<DataGridView>(run.Main, "dgvList").Rows.Cast<DataGridViewRow>()
                 .Where(r => (string)r.Cells["RowID"].Value == "BTC-USDT-BA=BTC-USDT-HBP").Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray()).FirstOrDefault());
-            Assert.True(Eventually(() => row() != null && (decimal)row()[4] > 0));
+            Assert.True(Eventually(() => row() != null && (decimal)row()[4] > 0 && (decimal)row()[10] != 0));
             object[] cells = row();
             Assert.Equal(new object[] { "BTC-USDT", "币安现货", "火币永续", 43010.5m, 42891m, 0.2778m, 43011m, 42890m, 0.2813m, -0.025m }, cells.Skip(1).Take(10).ToArray());
             Assert.Equal("现空期多", cells[12]);
