@@ -17,7 +17,7 @@ namespace Tests.GalveVio
     /// The program as its users start it (Application.Run(new FrmMain())), with alerts and auto
     /// start/stop on, against the stand-ins.
     /// </summary>
-    public class ProgramRun : StandIns
+    public class ProgramRun : StandIns, IDisposable
     {
         public FrmMain Main;
         private readonly Thread ui;
@@ -73,9 +73,16 @@ namespace Tests.GalveVio
             this.run = run;
         }
 
+        /// <summary>
+        /// Waits up to a minute; the program's messages are its UI thread's, so this thread pumps
+        /// none.
+        /// </summary>
         private static bool Eventually(Func<bool> condition)
         {
-            return Ui.WaitFor(condition, 60);
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!condition() && DateTime.Now < end)
+                Thread.Sleep(50);
+            return condition();
         }
 
         [Fact]
@@ -99,6 +106,15 @@ namespace Tests.GalveVio
             Assert.Equal("127.0.0.1", run.OnUi(() => Ui.Get<TextBox>(dialog(), "txtSmtpServer").Text));
             run.OnUi(() => { dialog().Close(); return true; });
             Assert.True(Eventually(() => dialog() == null));
+        }
+
+        /// <summary>
+        /// Reads a log of the program's, which it may be writing at this moment.
+        /// </summary>
+        private static string Log(string name)
+        {
+            using (StreamReader reader = new StreamReader(new FileStream(Utils.GetMapPath(name), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
         }
 
         private static Control[] Descendants(Control control)
@@ -190,7 +206,7 @@ namespace Tests.GalveVio
             string mail = full();
             Assert.Contains("<tr><td>DOGE-USDT</td><td>币安现货</td><td>币安永续</td><td>现多期空</td>", mail);
             Assert.Contains("trader@example.com", mail);
-            Assert.Contains("邮件发送成功", File.ReadAllText(Utils.GetMapPath("emailsuccess.log")));
+            Assert.Contains("邮件发送成功", Log("emailsuccess.log"));
         }
 
         [Fact]
@@ -199,7 +215,7 @@ namespace Tests.GalveVio
             Assert.True(Eventually(() => File.Exists(run.OrdersPath) && File.ReadAllText(run.OrdersPath).Contains("BTC-USDT-BA=BTC-USDT-HBP=1")));
             string order = File.ReadAllLines(run.OrdersPath).Last(l => l.Contains("BTC-USDT-BA=BTC-USDT-HBP=1"));
             Assert.Contains("\"PreStartMarket\":true,\"AutoStartRule\":true,\"AutoStopRule\":false}", order);
-            Assert.Contains("自动启停发送成功", File.ReadAllText(Utils.GetMapPath("autoorder.log")));
+            Assert.Contains("自动启停发送成功", Log("autoorder.log"));
         }
     }
 }
