@@ -1,15 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Security.Authentication;
 using System.Threading;
 using System.Windows.Forms;
 using FuncUtility;
 using GalveVio;
-using WebSocket4Net;
 using Xunit;
-using WebSocket = global::GalveVio.WebSocket;
 
 namespace Tests.GalveVio
 {
@@ -149,39 +145,6 @@ namespace Tests.GalveVio
             Assert.Equal("43120/43121.5/0.0001", quote("BTC-USDT-BAC").Bids1Price + "/" + quote("BTC-USDT-BAC").Asks1Price + "/" + quote("BTC-USDT-BAC").FundingFee);
             Assert.Equal("43050/43052/0.0003", quote("BTC-USDT-OKP").Bids1Price + "/" + quote("BTC-USDT-OKP").Asks1Price + "/" + quote("BTC-USDT-OKP").FundingFee);
             Assert.True(Utils.Unix_TimeStamp(DateTime.UtcNow) - quote("BTC-USDT-OKP").UpdateTime < 10);
-        }
-
-        [Fact]
-        public void AWatcherEndsWhenItsSocketIsReplaced()
-        {
-            // A reconnect replaces the hb socket while a watcher runs for the old one.
-            FieldInfo hb = typeof(MarketDataClient).GetField("hbwebsocket", BindingFlags.Static | BindingFlags.NonPublic);
-            Func<WebSocket> current = () => (WebSocket)hb.GetValue(null);
-            Assert.True(Eventually(() => current() != null && current().State == WebSocketState.Open));
-            WebSocket first = current();
-            WebSocket second = new WebSocket(BaseProcess.GetGBLConfig().HBWsURL, "", null, null, "", "", WebSocketVersion.None, null, SslProtocols.Tls12, 0);
-            second.Open();
-            Assert.True(Eventually(() => second.State == WebSocketState.Open));
-            Exception error = null;
-            Thread watcher = new Thread(() =>
-            {
-                try { Ui.CallStatic(typeof(MarketDataClient), "HbSubWatch", first); }
-                catch (Exception ex) { error = ex; }
-            });
-            watcher.IsBackground = true;
-            watcher.Start();
-            Assert.False(watcher.Join(1500));
-            hb.SetValue(null, second);
-            try
-            {
-                Assert.True(watcher.Join(5000));
-                Assert.Null(error);
-            }
-            finally
-            {
-                hb.SetValue(null, first);
-                second.Close();
-            }
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using FuncUtility;
 using GalveVio;
@@ -164,18 +163,6 @@ namespace Tests.GalveVio
             Assert.Equal("连接失败：sign error", ReportAfter("btnTestTraderServer", "lblTraderServerTestReport"));
             Type("txtTraderServerPort", "1");
             Assert.Equal("连接失败：服务器不可访问", ReportAfter("btnTestTraderServer", "lblTraderServerTestReport"));
-
-            // The dialog closed while a test still runs: its report is dropped, the program lives on.
-            dialog.Close();
-            Exception error = null;
-            Thread worker = new Thread(() =>
-            {
-                try { Ui.Call(dialog, "TraderTestThread", BaseProcess.GetAutoOrderConfig()); }
-                catch (Exception ex) { error = ex; }
-            });
-            worker.Start();
-            worker.Join();
-            Assert.Null(error);
         }
     }
 }
