@@ -30,37 +30,36 @@ namespace GalveVio
                 return true;
             // A key with no history, or with only entries older than the window, returns false, so
             // the gap must first be seen by the Update method.
-            if (PriceDiffPositiveHisotryForOrder.ContainsKey(hashkey))
+            if (PriceDiffPositiveHistoryForOrder.ContainsKey(hashkey))
             {
-                ArrayList history = PriceDiffPositiveHisotryForOrder[hashkey];
-                // This is the start of the window, not the current time. Only samples stamped at
-                // or after it are kept for the check.
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                ArrayList history = PriceDiffPositiveHistoryForOrder[hashkey];
+                // Only samples stamped at or after the window start are kept for the check.
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                if (mylist.Count > 0)
+                if (recent.Count > 0)
                 {
-                    bool IsHoldDiffWorked = false;
-                    for (int i = 0; i < mylist.Count; i++)
+                    bool IsHoldBroken = false;
+                    for (int i = 0; i < recent.Count; i++)
                     {
-                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(mylist[i]);
+                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(recent[i]);
                         // The result is true only when every sample in the window is at or below
                         // the negative of pricediff. For example, with pricediff 0.7 and samples
                         // -0.8 and -0.9 it returns true. A single sample of -0.5 makes it return
                         // false.
                         if (0 - pricediff < currpdtime.PriceDiff)
-                            IsHoldDiffWorked = true;
+                            IsHoldBroken = true;
                     }
                     // One sample that breaks the condition anywhere in the window resets the hold.
                     // The gap must have stayed past the threshold for the whole window.
-                    if (IsHoldDiffWorked)
+                    if (IsHoldBroken)
                         return false;
                     else
                         return true;
@@ -81,32 +80,32 @@ namespace GalveVio
             // less always passes.
             if (keepTimeLen <= 0)
                 return true;
-            if (PriceDiffReverseHisotryForOrder.ContainsKey(hashkey))
+            if (PriceDiffReverseHistoryForOrder.ContainsKey(hashkey))
             {
-                ArrayList history = PriceDiffReverseHisotryForOrder[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                ArrayList history = PriceDiffReverseHistoryForOrder[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                if (mylist.Count > 0)
+                if (recent.Count > 0)
                 {
-                    bool IsHoldDiffWorked = false;
-                    for (int i = 0; i < mylist.Count; i++)
+                    bool IsHoldBroken = false;
+                    for (int i = 0; i < recent.Count; i++)
                     {
-                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(mylist[i]);
+                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(recent[i]);
                         // The result is true only when every sample in the window is at or above
                         // pricediff. For example, with pricediff 0.7 and samples 0.8 and 0.75 it
                         // returns true. A sample of 0.6 makes it return false.
                         if (pricediff > currpdtime.PriceDiff)
-                            IsHoldDiffWorked = true;
+                            IsHoldBroken = true;
                     }
-                    if (IsHoldDiffWorked)
+                    if (IsHoldBroken)
                         return false;
                     else
                         return true;
@@ -128,31 +127,31 @@ namespace GalveVio
             // key.
             if (keepTimeLen <= 0)
                 return true;
-            if (PriceDiffPositiveHisotryForNotice.ContainsKey(hashkey))
+            if (PriceDiffPositiveHistoryForNotice.ContainsKey(hashkey))
             {
-                ArrayList history = PriceDiffPositiveHisotryForNotice[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                ArrayList history = PriceDiffPositiveHistoryForNotice[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                if (mylist.Count > 0)
+                if (recent.Count > 0)
                 {
-                    bool IsHoldDiffWorked = false;
-                    for (int i = 0; i < mylist.Count; i++)
+                    bool IsHoldBroken = false;
+                    for (int i = 0; i < recent.Count; i++)
                     {
-                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(mylist[i]);
+                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(recent[i]);
                         // The result is true only when every recent sample is at or below the
                         // negative of pricediff.
                         if (0 - pricediff < currpdtime.PriceDiff)
-                            IsHoldDiffWorked = true;
+                            IsHoldBroken = true;
                     }
-                    if (IsHoldDiffWorked)
+                    if (IsHoldBroken)
                         return false;
                     else
                         return true;
@@ -172,31 +171,31 @@ namespace GalveVio
             // This is the same rule as IsHoldDiffReverseForOrder, applied to the notice history.
             if (keepTimeLen <= 0)
                 return true;
-            if (PriceDiffReverseHisotryForNotice.ContainsKey(hashkey))
+            if (PriceDiffReverseHistoryForNotice.ContainsKey(hashkey))
             {
-                ArrayList history = PriceDiffReverseHisotryForNotice[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                ArrayList history = PriceDiffReverseHistoryForNotice[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                if (mylist.Count > 0)
+                if (recent.Count > 0)
                 {
-                    bool IsHoldDiffWorked = false;
-                    for (int i = 0; i < mylist.Count; i++)
+                    bool IsHoldBroken = false;
+                    for (int i = 0; i < recent.Count; i++)
                     {
-                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(mylist[i]);
+                        PriceDiffTimeInfo currpdtime = (PriceDiffTimeInfo)(recent[i]);
                         // The result is true only when every recent sample is at or above
                         // pricediff.
                         if (pricediff > currpdtime.PriceDiff)
-                            IsHoldDiffWorked = true;
+                            IsHoldBroken = true;
                     }
-                    if (IsHoldDiffWorked)
+                    if (IsHoldBroken)
                         return false;
                     else
                         return true;
@@ -218,32 +217,32 @@ namespace GalveVio
             if (keepTimeLen <= 0)
                 return;
             ArrayList history = new ArrayList();
-            if (PriceDiffPositiveHisotryForNotice.ContainsKey(hashkey))
+            if (PriceDiffPositiveHistoryForNotice.ContainsKey(hashkey))
             {
                 // Samples older than the window are dropped on each update. The list for a key
                 // therefore holds only the last keepTimeLen seconds plus the new sample.
-                history = PriceDiffPositiveHisotryForNotice[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                history = PriceDiffPositiveHistoryForNotice[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
 
                 // The new sample is stamped with the current time, so it counts in every check run
                 // within the next keepTimeLen seconds.
-                mylist.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffPositiveHisotryForNotice[hashkey] = mylist;
+                recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
+                PriceDiffPositiveHistoryForNotice[hashkey] = recent;
             }
             else
             {
                 // The first sample for a key starts a one-entry list.
                 history.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffPositiveHisotryForNotice.Add(hashkey, history);
+                PriceDiffPositiveHistoryForNotice.Add(hashkey, history);
             }
         }
         /// <summary>
@@ -254,26 +253,26 @@ namespace GalveVio
             if (keepTimeLen <= 0)
                 return;
             ArrayList history = new ArrayList();
-            if (PriceDiffReverseHisotryForNotice.ContainsKey(hashkey))
+            if (PriceDiffReverseHistoryForNotice.ContainsKey(hashkey))
             {
-                history = PriceDiffReverseHisotryForNotice[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                history = PriceDiffReverseHistoryForNotice[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                mylist.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffReverseHisotryForNotice[hashkey] = mylist;
+                recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
+                PriceDiffReverseHistoryForNotice[hashkey] = recent;
             }
             else
             {
                 history.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffReverseHisotryForNotice.Add(hashkey, history);
+                PriceDiffReverseHistoryForNotice.Add(hashkey, history);
             }
         }
 
@@ -285,27 +284,27 @@ namespace GalveVio
             if (keepTimeLen <= 0)
                 return;
             ArrayList history = new ArrayList();
-            if (PriceDiffPositiveHisotryForOrder.ContainsKey(hashkey))
+            if (PriceDiffPositiveHistoryForOrder.ContainsKey(hashkey))
             {
-                history = PriceDiffPositiveHisotryForOrder[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                history = PriceDiffPositiveHistoryForOrder[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
 
-                mylist.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffPositiveHisotryForOrder[hashkey] = mylist;
+                recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
+                PriceDiffPositiveHistoryForOrder[hashkey] = recent;
             }
             else
             {
                 history.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffPositiveHisotryForOrder.Add(hashkey, history);
+                PriceDiffPositiveHistoryForOrder.Add(hashkey, history);
             }
         }
         /// <summary>
@@ -316,26 +315,26 @@ namespace GalveVio
             if (keepTimeLen <= 0)
                 return;
             ArrayList history = new ArrayList();
-            if (PriceDiffReverseHisotryForOrder.ContainsKey(hashkey))
+            if (PriceDiffReverseHistoryForOrder.ContainsKey(hashkey))
             {
-                history = PriceDiffReverseHisotryForOrder[hashkey];
-                DateTime now = DateTime.Now.AddSeconds(-keepTimeLen);
-                ArrayList mylist = new ArrayList();
+                history = PriceDiffReverseHistoryForOrder[hashkey];
+                DateTime windowStart = DateTime.Now.AddSeconds(-keepTimeLen);
+                ArrayList recent = new ArrayList();
                 for (int t = 0; t < history.Count; t++)
                 {
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
-                    if (pdtime.Time >= now)
-                        mylist.Add(pdtime);
+                    if (pdtime.Time >= windowStart)
+                        recent.Add(pdtime);
                     else
                         continue;
                 }
-                mylist.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffReverseHisotryForOrder[hashkey] = mylist;
+                recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
+                PriceDiffReverseHistoryForOrder[hashkey] = recent;
             }
             else
             {
                 history.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
-                PriceDiffReverseHisotryForOrder.Add(hashkey, history);
+                PriceDiffReverseHistoryForOrder.Add(hashkey, history);
             }
         }
 
@@ -760,10 +759,10 @@ namespace GalveVio
         /// cover the two directions and the two uses, notice and order, and they never share
         /// entries.
         /// </summary>
-        public static Dictionary<string, System.Collections.ArrayList> PriceDiffPositiveHisotryForNotice = new Dictionary<string, System.Collections.ArrayList>();
-        public static Dictionary<string, System.Collections.ArrayList> PriceDiffReverseHisotryForNotice = new Dictionary<string, System.Collections.ArrayList>();
-        public static Dictionary<string, ArrayList> PriceDiffPositiveHisotryForOrder = new Dictionary<string, System.Collections.ArrayList>();
-        public static Dictionary<string, ArrayList> PriceDiffReverseHisotryForOrder = new Dictionary<string, System.Collections.ArrayList>();
+        public static Dictionary<string, System.Collections.ArrayList> PriceDiffPositiveHistoryForNotice = new Dictionary<string, System.Collections.ArrayList>();
+        public static Dictionary<string, System.Collections.ArrayList> PriceDiffReverseHistoryForNotice = new Dictionary<string, System.Collections.ArrayList>();
+        public static Dictionary<string, ArrayList> PriceDiffPositiveHistoryForOrder = new Dictionary<string, System.Collections.ArrayList>();
+        public static Dictionary<string, ArrayList> PriceDiffReverseHistoryForOrder = new Dictionary<string, System.Collections.ArrayList>();
     }
 
     public class ExchangeCoinInfo
@@ -832,7 +831,7 @@ namespace GalveVio
         /// <summary>
         /// This is the default gap threshold for orders when no settings file is found.
         /// </summary>
-        private decimal _PriceDiffWork = (decimal)0.7;
+        private decimal _PriceDiffWork = 0.7M;
         /// <summary>
         /// 名义差保持时间
         /// </summary>

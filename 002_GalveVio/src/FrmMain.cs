@@ -65,7 +65,7 @@ namespace GalveVio
             }
         }
 
-        private delegate void UpdateDvgCallBack();
+        private delegate void UpdateDgvCallBack();
         private void UpdateGridProcess()
         {
             try
@@ -75,7 +75,7 @@ namespace GalveVio
                 // direct branch.
                 if (this.InvokeRequired)
                 {
-                    UpdateDvgCallBack cb = new UpdateDvgCallBack(UpdateGridProcess);
+                    UpdateDgvCallBack cb = new UpdateDgvCallBack(UpdateGridProcess);
                     this.Invoke(cb);
                 }
                 else
@@ -92,7 +92,7 @@ namespace GalveVio
                     #endregion
 
                     #region 发送邮件
-                    string noticeBody = "";
+                    string noticeTitle = "";
                     int findcount = 0;
                     StringBuilder sbNotice = new StringBuilder();
                     #endregion
@@ -388,16 +388,16 @@ namespace GalveVio
                         // after the send returns, so the window counts from that point.
                         if ((DateTime.Now - LastNoticeTime).TotalSeconds > sci.NoticeCacheTime)
                         {
-                            noticeBody = new StringBuilder()
+                            noticeTitle = new StringBuilder()
                                             .Append("差价提醒：发现【").Append(findcount).Append("】个满足条件的交易对")
                                             .ToString();
-                            string noticeTitle = @"<table width=""100%"">";
-                            noticeTitle = noticeTitle + @"<thead><tr><th>交易对</th><th>现货交易所</th><th>合约交易所</th><th>套利方向</th><th>当前差价</th><th>清仓差价</th><th>资金费率</th></tr></thead>";
-                            noticeTitle = noticeTitle + @"<tbody>" + sbNotice.ToString() + @"</tbody>";
-                            noticeTitle = noticeTitle + "</table>";
+                            string noticeBody = @"<table width=""100%"">";
+                            noticeBody = noticeBody + @"<thead><tr><th>交易对</th><th>现货交易所</th><th>合约交易所</th><th>套利方向</th><th>当前差价</th><th>清仓差价</th><th>资金费率</th></tr></thead>";
+                            noticeBody = noticeBody + @"<tbody>" + sbNotice.ToString() + @"</tbody>";
+                            noticeBody = noticeBody + "</table>";
                             // SendEmail reads these back by position: [0] the count sentence, [1]
                             // the HTML table, [2] the SMTP config.
-                            object[] paras = new object[3] { noticeBody, noticeTitle, sci };
+                            object[] paras = new object[3] { noticeTitle, noticeBody, sci };
                             Thread emailThread = new Thread(new ParameterizedThreadStart(SendEmail));
                             emailThread.IsBackground = true;
                             emailThread.Start(paras);
@@ -489,9 +489,9 @@ namespace GalveVio
             try
             {
                 object[] parr = (object[])obj;
-                string body = (string)parr[0];
-                string title = (string)parr[1];
-                string result = BaseProcess.SendEmail((SMTPConfigInfo)parr[2], title, body);
+                string title = (string)parr[0];
+                string body = (string)parr[1];
+                string result = BaseProcess.SendEmail((SMTPConfigInfo)parr[2], body, title);
                 // BaseProcess.SendEmail returns null or empty text on success, and error text
                 // otherwise.
                 if (result != null && result != "")
@@ -500,7 +500,7 @@ namespace GalveVio
                 }
                 else
                 {
-                    BaseProcess.DebugLog("邮件发送成功，标题：" + body, "emailsuccess.log");
+                    BaseProcess.DebugLog("邮件发送成功，标题：" + title, "emailsuccess.log");
                 }
                 // Set only when BaseProcess.SendEmail returns. An exception leaves the old time,
                 // so the next pass may retry.

@@ -394,7 +394,6 @@ namespace GalveVio
                 // gives a 25-character boundary and a 33-byte trailer, so a 10000-byte file with a
                 // 150-byte header totals 10183.
                 long length = fileStream.Length + postHeaderBytes.Length + boundarybytes.Length;
-                long fileLength = fileStream.Length;
 
                 httpWebRequest.ContentLength = length;
                 httpWebRequest.ContentType = "multipart/form-data; boundary=" + boundary;
@@ -404,7 +403,6 @@ namespace GalveVio
 
                 byte[] buffer = new Byte[bufferLength];
 
-                long offset = 0;
                 // The first chunk is read before the request stream opens. An empty file gives
                 // size 0, so only the header and trailer are sent.
                 int size = r.Read(buffer, 0, bufferLength);
@@ -416,7 +414,6 @@ namespace GalveVio
                 while (size > 0)
                 {
                     postStream.Write(buffer, 0, size);
-                    offset += size;
                     size = r.Read(buffer, 0, bufferLength);
                 }
 

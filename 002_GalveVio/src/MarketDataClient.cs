@@ -51,7 +51,7 @@ namespace GalveVio
         /// </summary>
         private static WebSocket bacwebsocket = null;
         private static WebSocket bacfundwebsocket = null;
-        private static bool isWorkding = false;
+        private static bool isWorking = false;
         /// <summary>
         /// Request ids for the SUBSCRIBE messages on the "bac" depth socket. They go up once per
         /// tracked symbol per watcher pass, whether or not a message is sent.
@@ -60,12 +60,12 @@ namespace GalveVio
         private static long BacfundReqIndex = 1;
         /// <summary>
         /// Starts one background thread per exchange code. Being background threads, they do not
-        /// keep the process alive on exit. A second call while isWorkding is false starts a second
+        /// keep the process alive on exit. A second call while isWorking is false starts a second
         /// set.
         /// </summary>
         public static void Start()
         {
-            if (!isWorkding)
+            if (!isWorking)
             {
                 Thread hbthread = new Thread(MarketDataThread);
                 hbthread.IsBackground = true;
@@ -529,11 +529,11 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)DepthConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
                                 // Depth is treated as silent after 30 seconds without a message,
                                 // e.g. a stamp at 12:00:00 checked at 12:00:31 triggers a new
                                 // subscribe.
-                                if (secanal > 30)
+                                if (silentSeconds > 30)
                                 {
                                     isConnected = false;
                                 }
@@ -552,10 +552,10 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)FundingFeeRateConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
                                 // Funding messages get a longer window of 180 seconds before the
                                 // channel is subscribed again.
-                                if (secanal > 180)
+                                if (silentSeconds > 180)
                                 {
                                     bfundisConnected = false;
                                 }
@@ -743,8 +743,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)DepthConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 30)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 30)
                                 {
                                     isConnected = false;
                                 }
@@ -907,8 +907,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)FundingFeeRateConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 180)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 180)
                                 {
                                     isConnected = false;
                                 }
@@ -1073,8 +1073,8 @@ namespace GalveVio
                         {
                             string coinsName = SymbolList[i].CoinName.ToLower();
                             string qmoneyname = SymbolList[i].EqualCoinName.ToLower();
-                            // Topic prefix with uppercase coin and dash, e.g. "public.BTC-"USDT."
-                            // then "funding_rate" is appended below.
+                            // Topic prefix with uppercase coin and dash, e.g. "public.BTC-USDT.";
+                            // "funding_rate" is appended below.
                             string ch = "public." + coinsName.ToUpper() + "-" + "USDT."; //public.BTC-USDT.funding_rate
                             bool isConnected = true;
                             if (!FundingFeeRateConnectedTable.ContainsKey(SymbolList[i].HashKey))
@@ -1085,8 +1085,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)FundingFeeRateConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 180)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 180)
                                 {
                                     isConnected = false;
                                 }
@@ -1256,8 +1256,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)DepthConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 30)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 30)
                                 {
                                     isConnected = false;
                                 }
@@ -1319,18 +1319,18 @@ namespace GalveVio
                                 string qmoneyName = instrument[1].ToUpper();
                                 if (itemdata["asks"] != null && itemdata["bids"] != null)
                                 {
-                                    string hashkey2 = coinsName.ToUpper() + "-" + qmoneyName.ToUpper() + "-OK";
-                                    if (DepthConnectedTable.ContainsKey(hashkey2))
+                                    string hashkey = coinsName.ToUpper() + "-" + qmoneyName.ToUpper() + "-OK";
+                                    if (DepthConnectedTable.ContainsKey(hashkey))
                                     {
-                                        DepthConnectedTable[hashkey2] = DateTime.Now;
+                                        DepthConnectedTable[hashkey] = DateTime.Now;
                                     }
                                     else
                                     {
-                                        DepthConnectedTable.Add(hashkey2, DateTime.Now);
+                                        DepthConnectedTable.Add(hashkey, DateTime.Now);
                                     }
-                                    if (BaseProcess.MarketDataTable.ContainsKey(hashkey2))
+                                    if (BaseProcess.MarketDataTable.ContainsKey(hashkey))
                                     {
-                                        MarketDataInfo marketinfo = BaseProcess.MarketDataTable[hashkey2];
+                                        MarketDataInfo marketinfo = BaseProcess.MarketDataTable[hashkey];
                                         if (marketinfo == null)
                                         {
                                             marketinfo = new MarketDataInfo();
@@ -1343,7 +1343,7 @@ namespace GalveVio
                                         marketinfo.Asks1Price = asks1price;
                                         marketinfo.Bids1Price = bids1price;
                                         marketinfo.UpdateTime = Utils.Unix_TimeStamp(DateTime.UtcNow);
-                                        BaseProcess.MarketDataTable[hashkey2] = marketinfo;
+                                        BaseProcess.MarketDataTable[hashkey] = marketinfo;
                                     }
                                 }
                             }
@@ -1428,8 +1428,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)DepthConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 30)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 30)
                                 {
                                     isConnected = false;
                                 }
@@ -1702,8 +1702,8 @@ namespace GalveVio
                             else
                             {
                                 DateTime lastCheckTime = (DateTime)DepthConnectedTable[SymbolList[i].HashKey];
-                                double secanal = (DateTime.Now - lastCheckTime).TotalSeconds;
-                                if (secanal > 30)
+                                double silentSeconds = (DateTime.Now - lastCheckTime).TotalSeconds;
+                                if (silentSeconds > 30)
                                 {
                                     isConnected = false;
                                 }
@@ -1726,18 +1726,18 @@ namespace GalveVio
 
         /// <summary>
         /// Inflates raw deflate data (no gzip or zlib header) and reads it as text. The output
-        /// stream is named instream and must be rewound before reading.
+        /// stream must be rewound before reading.
         /// </summary>
         private static string OkDecompress(byte[] baseBytes)
         {
-            using (MemoryStream instream = new MemoryStream())
+            using (MemoryStream outstream = new MemoryStream())
             {
-                using (MemoryStream outstream = new MemoryStream(baseBytes))
-                using (DeflateStream Decompress = new DeflateStream(outstream, CompressionMode.Decompress))
+                using (MemoryStream instream = new MemoryStream(baseBytes))
+                using (DeflateStream deflate = new DeflateStream(instream, CompressionMode.Decompress))
                 {
-                    Decompress.CopyTo(instream);
-                    instream.Position = 0;
-                    using (StreamReader sr = new StreamReader(instream))
+                    deflate.CopyTo(outstream);
+                    outstream.Position = 0;
+                    using (StreamReader sr = new StreamReader(outstream))
                     {
                         return sr.ReadToEnd();
                     }

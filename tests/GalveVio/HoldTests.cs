@@ -44,10 +44,10 @@ namespace Tests.GalveVio
         {
             switch (kind)
             {
-                case "positive-notice": return BaseProcess.PriceDiffPositiveHisotryForNotice;
-                case "reverse-notice": return BaseProcess.PriceDiffReverseHisotryForNotice;
-                case "positive-order": return BaseProcess.PriceDiffPositiveHisotryForOrder;
-                default: return BaseProcess.PriceDiffReverseHisotryForOrder;
+                case "positive-notice": return BaseProcess.PriceDiffPositiveHistoryForNotice;
+                case "reverse-notice": return BaseProcess.PriceDiffReverseHistoryForNotice;
+                case "positive-order": return BaseProcess.PriceDiffPositiveHistoryForOrder;
+                default: return BaseProcess.PriceDiffReverseHistoryForOrder;
             }
         }
 
