@@ -73,11 +73,11 @@ namespace ControlLibs.PanelReport
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
-            DramGrid();
+            DrawGrid();
         }
 
         // 绘制表格
-        private void DramGrid()
+        private void DrawGrid()
         {
             // Nothing is drawn until either a file path or inline layout text is set. The file
             // wins when both are given.
@@ -104,8 +104,8 @@ namespace ControlLibs.PanelReport
             {
                 return;
             }
-            XmlNodeList xml_rowHeader_node_list = _xmlDoc.SelectNodes("repert/ColumnHeader");//列头根节点集合
-            XmlNodeList xml_headrow_node_list = _xmlDoc.SelectNodes("repert/RowHeader");//行头根节点集合
+            XmlNodeList xml_columnHeader_node_list = _xmlDoc.SelectNodes("repert/ColumnHeader");//列头根节点集合
+            XmlNodeList xml_rowHeader_node_list = _xmlDoc.SelectNodes("repert/RowHeader");//行头根节点集合
 
             //左上角
             CornerNode = _xmlDoc.SelectSingleNode("repert/TableCorner");
@@ -116,7 +116,7 @@ namespace ControlLibs.PanelReport
 
             // Headers are drawn only when the layout has at least one ColumnHeader and one
             // RowHeader; otherwise only the nodes are kept.
-            if ((xml_rowHeader_node_list.Count > 0) && (xml_headrow_node_list.Count > 0))
+            if ((xml_columnHeader_node_list.Count > 0) && (xml_rowHeader_node_list.Count > 0))
             {
                 int CornerStartx = 0; //角的起点
                 // The Y before the titles is saved because DrawName, DrawSubName and DrawCorner
@@ -134,11 +134,11 @@ namespace ControlLibs.PanelReport
                 DrawCorner(CornerNode, ref CornerStartx);
 
                 //绘制RowHeader
-                DrawRowHeader(xml_headrow_node_list, StartX, StartY);
+                DrawRowHeader(xml_rowHeader_node_list, StartX, StartY);
 
                 //绘制ColumnHeader
                 StartX = CornerStartx;
-                DrawColunmHeader(xml_rowHeader_node_list, StartX, RStartY + NameHeight);
+                DrawColumnHeader(xml_columnHeader_node_list, StartX, RStartY + NameHeight);
             }
         }
 
@@ -213,10 +213,8 @@ namespace ControlLibs.PanelReport
             // bottom and columns left to right, taking widths from the leaf columns and heights
             // from the leaf rows.
             int gridFirstdata_Y = ColumnArr[0].Location.Y + ColumnArr[0].height;//第二行数据的Y
-            Point orginLocation = ColumnArr[0].Location;
-            gridStart_X = orginLocation.X;
-
-            gridStart_X = orginLocation.X;
+            Point originLocation = ColumnArr[0].Location;
+            gridStart_X = originLocation.X;
             gridStart_Y = gridFirstdata_Y;
             
             // The outer loop walks rows, so X is reset at the start of each row and Y advances by
@@ -224,7 +222,7 @@ namespace ControlLibs.PanelReport
             for (int j = 0; j <= DataGridCollection.GetUpperBound(1); j++)
             {
                 
-                gridStart_X = orginLocation.X;
+                gridStart_X = originLocation.X;
                 for (int i = 0; i <= DataGridCollection.GetUpperBound(0); i++)
                 {
                     DataGridCollection[i, j] = new GridTextBox();
@@ -329,9 +327,9 @@ namespace ControlLibs.PanelReport
         }
 
         // 查找字符串出现的次数
-        private int FindStringCount(string OrignString,string FindString)
+        private int FindStringCount(string OriginString,string FindString)
         {
-            if (OrignString == null || OrignString == "")
+            if (OriginString == null || OriginString == "")
                 return 0;
 
             if (FindString == null || FindString == "")
@@ -342,9 +340,9 @@ namespace ControlLibs.PanelReport
             int ActualCount = 0;//实际发现的次数
             // The search resumes past each match, so occurrences do not overlap. Example: counting
             // "aa" in "aaaa" gives 2, not 3.
-            while (FindStringId > -1 && index < OrignString.Length)
+            while (FindStringId > -1 && index < OriginString.Length)
             {
-                FindStringId = OrignString.IndexOf(FindString, index);
+                FindStringId = OriginString.IndexOf(FindString, index);
                 if (FindStringId > -1)
                 {
                     ActualCount++;
@@ -356,7 +354,7 @@ namespace ControlLibs.PanelReport
         }
 
         //绘制列头
-        private void DrawColunmHeader(XmlNodeList xnl, int StartX, int StartY)
+        private void DrawColumnHeader(XmlNodeList xnl, int StartX, int StartY)
         {
             foreach (XmlNode xn in xnl)
             {
@@ -371,7 +369,7 @@ namespace ControlLibs.PanelReport
 
                 // Title info is recorded before any children, so ColumnNodeTitleList holds nodes
                 // in document pre-order, which the export relies on when it emits rows by depth.
-                UpdateColumnNoteTitleInfo(xn, "", headerCell.Name);
+                UpdateColumnNodeTitleInfo(xn, "", headerCell.Name);
                 string FullPath = headerCell.Name;
 
                 if (!this.Controls.Contains(headerCell))
@@ -382,7 +380,7 @@ namespace ControlLibs.PanelReport
                     if (xn.ChildNodes.Count > 0)//表名该节点有下级节点
                     {
                         int childWidthSum = 0;
-                        DrawColunmHeaderChild(xn.ChildNodes, StartX, StartY + headerCell.Height, ref childWidthSum, ref FullPath);
+                        DrawColumnHeaderChild(xn.ChildNodes, StartX, StartY + headerCell.Height, ref childWidthSum, ref FullPath);
                         // A parent header's width is replaced by the total width of its direct
                         // children, so the width attribute on a parent node only matters until its
                         // children are drawn.
@@ -410,7 +408,7 @@ namespace ControlLibs.PanelReport
         }
 
         //绘制列头子节点
-        private void DrawColunmHeaderChild(XmlNodeList xnl, int StartX, int StartY,ref int ChildWidthSum,ref string FullPath)
+        private void DrawColumnHeaderChild(XmlNodeList xnl, int StartX, int StartY,ref int ChildWidthSum,ref string FullPath)
         {
             foreach (XmlNode xn in xnl)
             {
@@ -427,7 +425,7 @@ namespace ControlLibs.PanelReport
 
                 UpdateColumnDepth(xn);
 
-                UpdateColumnNoteTitleInfo(xn, FullPath, headerCell.Name);
+                UpdateColumnNodeTitleInfo(xn, FullPath, headerCell.Name);
                 if (!this.Controls.Contains(headerCell))
                 {
                     ChildWidthSum = ChildWidthSum + headerCell.Width;
@@ -438,7 +436,7 @@ namespace ControlLibs.PanelReport
                         int ChildStartY = StartY + headerCell.Height;
                         //递归
                         int ChildChildWidthSum = 0;
-                        DrawColunmHeaderChild(xn.ChildNodes, StartX, ChildStartY, ref ChildChildWidthSum, ref FullPath);
+                        DrawColumnHeaderChild(xn.ChildNodes, StartX, ChildStartY, ref ChildChildWidthSum, ref FullPath);
                         ChildWidthSum = ChildWidthSum - headerCell.Width + ChildChildWidthSum;
                         headerCell.Width = ChildChildWidthSum;//纠正当前节点的宽度为它所有子节点宽度之和
                         
@@ -462,7 +460,7 @@ namespace ControlLibs.PanelReport
         }
 
         //更新列头的标题信息
-        private void UpdateColumnNoteTitleInfo(XmlNode xn,string parent,string name)
+        private void UpdateColumnNodeTitleInfo(XmlNode xn,string parent,string name)
         {
             NodeTitleInfo NTI = new NodeTitleInfo();
             int ChildSum = 0;
@@ -563,7 +561,7 @@ namespace ControlLibs.PanelReport
                 headerCell.Location = new Point(StartX, StartY);
                 headerCell.Where = xn.Attributes["where"].Value;
 
-                UpdateRowNoteTitleInfo(xn, "", headerCell.Name);
+                UpdateRowNodeTitleInfo(xn, "", headerCell.Name);
 
                 string FullPath = headerCell.Name;
                 if (!this.Controls.Contains(headerCell))
@@ -616,7 +614,7 @@ namespace ControlLibs.PanelReport
                 headerCell.Where = xn.Attributes["where"].Value;
 
                 UpdateRowDepth(xn);
-                UpdateRowNoteTitleInfo(xn, FullPath, headerCell.Name);
+                UpdateRowNodeTitleInfo(xn, FullPath, headerCell.Name);
 
                 if (!this.Controls.Contains(headerCell))
                 {
@@ -654,7 +652,7 @@ namespace ControlLibs.PanelReport
         }
 
         //更新行头的标题信息
-        private void UpdateRowNoteTitleInfo(XmlNode xn, string parent, string name)
+        private void UpdateRowNodeTitleInfo(XmlNode xn, string parent, string name)
         {
             NodeTitleInfo NTI = new NodeTitleInfo();
             int ChildSum = 0;
@@ -672,14 +670,14 @@ namespace ControlLibs.PanelReport
         //寻找节点所在深度
         private int GetRowNodeDepth(XmlNode xn)
         {
-            int ColumnNodeDepth = 1;
+            int RowNodeDepth = 1;
             while (xn.ParentNode != null && xn.ParentNode.Name != "report" && xn.ParentNode.Name == "RowHeader")
             {
-                ColumnNodeDepth++;
+                RowNodeDepth++;
                 xn = xn.ParentNode;
             }
 
-            return ColumnNodeDepth;
+            return RowNodeDepth;
         }
 
         //更新行头深度
@@ -1050,9 +1048,6 @@ namespace ControlLibs.PanelReport
                 IWindowsFormsEditorService edSvc = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
                 if (edSvc != null)
                 {
-                    // This instance is never used; the chosen path comes from the FileSelecter
-                    // dialog.
-                    PanelReporter UC = new PanelReporter();
                     using (FileSelecter TsForm = new FileSelecter())
                     {
                         if (edSvc.ShowDialog(TsForm) == DialogResult.OK)

@@ -104,24 +104,19 @@ namespace ControlLibs.RichTextBoxPrintEx
             fmtRange.hdcTarget = hdc;  //指向的绘图设备
             fmtRange.rc = rectToPrint; //用缇说明的矩形区域
             fmtRange.rcPage = rectPage;    //整页的大小，用缇说明
-            IntPtr res = IntPtr.Zero;
 
             //用IntPtrs来仿效C++中的指针。分配内存并拷贝结构体数据。
 
-            IntPtr wpar = IntPtr.Zero;
-
             // A nonzero wParam makes the control render into hdc rather than only measuring.
-            wpar = new System.IntPtr(1);
+            IntPtr wpar = new IntPtr(1);
 
-            IntPtr lpar = IntPtr.Zero;
-
-            lpar = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmtRange));
+            IntPtr lpar = Marshal.AllocCoTaskMem(Marshal.SizeOf(fmtRange));
 
             Marshal.StructureToPtr(fmtRange, lpar, false);
 
             // The result is the index of the first character that did not fit. Callers compare it
             // with charTo to set HasMorePages and pass it as the next charFrom.
-            res = SendMessage(Handle, EM_FORMATRANGE, wpar, lpar);
+            IntPtr res = SendMessage(Handle, EM_FORMATRANGE, wpar, lpar);
 
             //释放分配结构体占内存和获得的Hdc。
 

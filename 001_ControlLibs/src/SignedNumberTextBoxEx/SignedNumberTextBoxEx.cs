@@ -105,7 +105,7 @@ namespace ControlLibs.SignedNumberTextBoxEx
             // 对全角数字字符进行转换
             //相减之后可以得到半角字符的ascii码  
             if (e.KeyChar >= '０' && e.KeyChar <= '９')
-                e.KeyChar = (char)((int)e.KeyChar - 65248);
+                e.KeyChar = (char)(e.KeyChar - 65248);
 
 
         }
