@@ -350,10 +350,10 @@ namespace GalveVio
             // If the file is missing or unreadable, ReadStringFromFile returns an empty string.
             // The defaults of GBLConfigInfo are used in that case. Malformed JSON is not caught
             // here and throws to the caller.
-            String GetWord = ReadStringFromFile(Utils.GetMapPath("gblconfig.json"));
-            if (GetWord != null && GetWord != "")
+            String FileText = ReadStringFromFile(Utils.GetMapPath("gblconfig.json"));
+            if (FileText != null && FileText != "")
             {
-                return (GBLConfigInfo)jsserial.Deserialize(GetWord, typeof(GBLConfigInfo));
+                return (GBLConfigInfo)jsserial.Deserialize(FileText, typeof(GBLConfigInfo));
             }
             else
             {
@@ -369,10 +369,10 @@ namespace GalveVio
             jsserial.MaxJsonLength = Int32.MaxValue;
             // A missing or empty file gives a new AutoOrderConfigInfo with its field defaults.
             // These are port 1819, a price gap of 0.7 and a hold time of 0.
-            String GetWord = ReadStringFromFile(Utils.GetMapPath("autoorder.json"));
-            if (GetWord != null && GetWord != "")
+            String FileText = ReadStringFromFile(Utils.GetMapPath("autoorder.json"));
+            if (FileText != null && FileText != "")
             {
-                return (AutoOrderConfigInfo)jsserial.Deserialize(GetWord, typeof(AutoOrderConfigInfo));
+                return (AutoOrderConfigInfo)jsserial.Deserialize(FileText, typeof(AutoOrderConfigInfo));
             }
             else
             {
@@ -410,10 +410,10 @@ namespace GalveVio
         {
             JavaScriptSerializer jsserial = new JavaScriptSerializer();
             jsserial.MaxJsonLength = Int32.MaxValue;
-            String GetWord = ReadStringFromFile(Utils.GetMapPath("smtp.json"));
-            if (GetWord != null && GetWord != "")
+            String FileText = ReadStringFromFile(Utils.GetMapPath("smtp.json"));
+            if (FileText != null && FileText != "")
             {
-                return (SMTPConfigInfo)jsserial.Deserialize(GetWord, typeof(SMTPConfigInfo));
+                return (SMTPConfigInfo)jsserial.Deserialize(FileText, typeof(SMTPConfigInfo));
             }
             else
             {

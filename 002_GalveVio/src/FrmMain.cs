@@ -453,8 +453,8 @@ namespace GalveVio
                     // The signature is MD5 over action, ts, key and body in this exact order, as
                     // lower-case hex. The receiver must rebuild the same string. Only the sign,
                     // not the password, goes in the URL.
-                    string s1= "action=sfhedgingautostart&ts=" + tseconds + "&key=" + aoci.TraderServerPassword + "&" + jsonStr;
-                    string sign = Utils.MD5(s1).ToLower();
+                    string signStr= "action=sfhedgingautostart&ts=" + tseconds + "&key=" + aoci.TraderServerPassword + "&" + jsonStr;
+                    string sign = Utils.MD5(signStr).ToLower();
                     string url = "http://" + aoci.TraderServerIP + ":"+aoci.TraderServerPort+"/?action=sfhedgingautostart&ts=" + tseconds + "&sign=" + sign;
                     string result = HttpWebRequestUtils.Request(url, "POST", jsonStr, Encoding.UTF8, null, "", "application/x-www-form-urlencoded", "", false, "", null);
                     // Any non-empty reply counts as success.
@@ -678,17 +678,17 @@ namespace GalveVio
                 {
                     for (int j = 0; j < okList.Length; j++)
                     {
-                        string key = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode).ToUpper();
-                        string key1 = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode.Substring(0, 2)).ToUpper();
+                        string futureKey = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode).ToUpper();
+                        string spotKey = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode.Substring(0, 2)).ToUpper();
                         // Existing keys are left alone, so values already written are not reset to
                         // null.
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key))
+                        if (!BaseProcess.MarketDataTable.ContainsKey(futureKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key, null);
+                            BaseProcess.MarketDataTable.Add(futureKey, null);
                         }
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key1))
+                        if (!BaseProcess.MarketDataTable.ContainsKey(spotKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key1, null);
+                            BaseProcess.MarketDataTable.Add(spotKey, null);
                         }
                     }
                 }
@@ -697,15 +697,15 @@ namespace GalveVio
                 {
                     for (int j = 0; j < bacList.Length; j++)
                     {
-                        string key = (bacList[j].CoinName + "-" + bacList[j].EqualCoinName + "-" + bacList[j].ApiCode).ToUpper();
-                        string key1 = (bacList[j].CoinName + "-" + bacList[j].EqualCoinName + "-" + bacList[j].ApiCode.Substring(0, 2)).ToUpper();
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key))
+                        string futureKey = (bacList[j].CoinName + "-" + bacList[j].EqualCoinName + "-" + bacList[j].ApiCode).ToUpper();
+                        string spotKey = (bacList[j].CoinName + "-" + bacList[j].EqualCoinName + "-" + bacList[j].ApiCode.Substring(0, 2)).ToUpper();
+                        if (!BaseProcess.MarketDataTable.ContainsKey(futureKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key, null);
+                            BaseProcess.MarketDataTable.Add(futureKey, null);
                         }
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key1))
+                        if (!BaseProcess.MarketDataTable.ContainsKey(spotKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key1, null);
+                            BaseProcess.MarketDataTable.Add(spotKey, null);
                         }
                     }
                 }
@@ -714,15 +714,15 @@ namespace GalveVio
                 {
                     for (int j = 0; j < hbpList.Length; j++)
                     {
-                        string key = (hbpList[j].CoinName + "-" + hbpList[j].EqualCoinName + "-" + hbpList[j].ApiCode).ToUpper();
-                        string key1 = (hbpList[j].CoinName + "-" + hbpList[j].EqualCoinName + "-" + hbpList[j].ApiCode.Substring(0, 2)).ToUpper();
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key))
+                        string futureKey = (hbpList[j].CoinName + "-" + hbpList[j].EqualCoinName + "-" + hbpList[j].ApiCode).ToUpper();
+                        string spotKey = (hbpList[j].CoinName + "-" + hbpList[j].EqualCoinName + "-" + hbpList[j].ApiCode.Substring(0, 2)).ToUpper();
+                        if (!BaseProcess.MarketDataTable.ContainsKey(futureKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key, null);
+                            BaseProcess.MarketDataTable.Add(futureKey, null);
                         }
-                        if (!BaseProcess.MarketDataTable.ContainsKey(key1))
+                        if (!BaseProcess.MarketDataTable.ContainsKey(spotKey))
                         {
-                            BaseProcess.MarketDataTable.Add(key1, null);
+                            BaseProcess.MarketDataTable.Add(spotKey, null);
                         }
                     }
                 }

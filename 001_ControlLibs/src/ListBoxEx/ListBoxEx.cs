@@ -65,17 +65,17 @@ namespace ControlLibs.ListBoxEx
                 if (lb.Permission != null && lb.Permission.Trim() != "")
                 {
                     //有权限控制符判断
-                    string[] arrPer1 = lb.Permission.Split('|');
-                    for (int i = 0; i < arrPer1.Length; i++)
+                    string[] options = lb.Permission.Split('|');
+                    for (int i = 0; i < options.Length; i++)
                     {
-                        if (arrPer1[i] != "")
+                        if (options[i] != "")
                         {
-                            string[] arrPer2 = arrPer1[i].Split(':');
+                            string[] keyvaluepair = options[i].Split(':');
                             // An entry without exactly one colon throws from WndProc, on every
                             // message.
-                            if (arrPer2.Length != 2)
-                                throw new Exception("Incorrect Permission Parameters [" + arrPer1[i] + "]");
-                            foreach (string sType in arrPer2[1].Split(','))
+                            if (keyvaluepair.Length != 2)
+                                throw new Exception("Incorrect Permission Parameters [" + options[i] + "]");
+                            foreach (string sType in keyvaluepair[1].Split(','))
                             {
                                 switch (sType.ToLower())
                                 {

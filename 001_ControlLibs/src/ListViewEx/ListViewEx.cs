@@ -63,17 +63,17 @@ namespace ControlLibs.ListViewEx
                 if (lve.Permission != null && lve.Permission.Trim() != "")
                 {
                     //有权限控制符判断
-                    string[] arrPer1 = lve.Permission.Split('|');
-                    for (int i = 0; i < arrPer1.Length; i++)
+                    string[] options = lve.Permission.Split('|');
+                    for (int i = 0; i < options.Length; i++)
                     {
-                        if (arrPer1[i] != "")
+                        if (options[i] != "")
                         {
-                            string[] arrPer2 = arrPer1[i].Split(':');
+                            string[] keyvaluepair = options[i].Split(':');
                             // An entry without exactly one colon throws from WndProc, on every
                             // message until Permission is fixed.
-                            if (arrPer2.Length != 2)
-                                throw new Exception("Incorrect Permission Parameters [" + arrPer1[i] + "]");
-                            foreach (string sType in arrPer2[1].Split(','))
+                            if (keyvaluepair.Length != 2)
+                                throw new Exception("Incorrect Permission Parameters [" + options[i] + "]");
+                            foreach (string sType in keyvaluepair[1].Split(','))
                             {
                                 switch (sType.ToLower())
                                 {
