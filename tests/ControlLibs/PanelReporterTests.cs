@@ -143,6 +143,24 @@ namespace Tests.ControlLibs
             rows = table.SelectNodes("ss:Row", ns);
             Assert.Equal(rows.Count.ToString(), table.GetAttribute("ExpandedRowCount", ns.LookupNamespace("ss")));
             Assert.Equal("R&D <1>", texts(0)[0]);
+
+            // Three levels of rows: a row for each leaf, the middle parent merged down beside them.
+            reporter = Report(Sales(), null, NestedLayout);
+            reporter.ExportExcel(xls);
+            book.Load(xls);
+            table = (XmlElement)book.SelectSingleNode("//ss:Table", ns);
+            rows = table.SelectNodes("ss:Row", ns);
+            Assert.Equal(rows.Count.ToString(), table.GetAttribute("ExpandedRowCount", ns.LookupNamespace("ss")));
+            Assert.Equal(new[] { "R1", "a", "1.00", "3.00", "1.00" }, texts(4));
+            Assert.Equal("/1", merges(4, 0));
+
+            // A deeper column header is placed past a leaf header merged down before it.
+            string average = "<ColumnHeader text=\"平均\" width=\"70\" height=\"60\" action=\"avg\" where=\"region='E' or region='N'\"/>";
+            reporter = Report(Sales(), null, Layout.Replace(average, "").Replace("<ColumnHeader text=\"地区\"", average + "<ColumnHeader text=\"地区\""));
+            reporter.ExportExcel(xls);
+            book.Load(xls);
+            rows = book.SelectNodes("//ss:Row", ns);
+            Assert.Equal("4", ((XmlElement)rows[2].SelectNodes("ss:Cell", ns)[0]).GetAttribute("Index", ns.LookupNamespace("ss")));
             Directory.Delete(dir, true);
         }
 

@@ -783,19 +783,16 @@ namespace ControlLibs.PanelReport
             for (int j = 2; j <= ColumnDepth; j++)
             {
                 StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">");
-                int RowHeadNum = 0;
+                int LeafNum = 0;
                 for (int i = 0; i < ColumnTitleArr.Length; i++)
                 {
                     if (ColumnTitleArr[i].Depth == j)
                     {
                         StrB.Append("<Cell ");
-                        if (RowHeadNum == 0)
-                        {
-                            // Only the first cell on each deeper header row is pushed past the
-                            // row-header columns. Later cells follow on, relying on the pre-order
-                            // list to emit each level left to right.
-                            StrB.Append("ss:Index=\"" + (RowDepth+1) + "\" ");
-                        }
+                        // Every cell on a deeper header row is placed past the row-header columns
+                        // and the leaf columns that come before it in the pre-order list, so it
+                        // skips the cells merged down from the rows above.
+                        StrB.Append("ss:Index=\"" + (RowDepth + 1 + LeafNum) + "\" ");
                         if (ColumnTitleArr[i].FinalChildSum == 0)
                         {
                             if (ColumnTitleArr[i].Depth < ColumnDepth)
@@ -812,7 +809,10 @@ namespace ControlLibs.PanelReport
                             StrB.Append("ss:MergeAcross=\"" + (ColumnTitleArr[i].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(ColumnTitleArr[i].Text) + "</Data>");
                         }
                         StrB.Append("</Cell>");
-                        RowHeadNum++;
+                    }
+                    if (ColumnTitleArr[i].FinalChildSum == 0)
+                    {
+                        LeafNum++;
                     }
                 }
                 StrB.Append("</Row>");
@@ -858,6 +858,8 @@ namespace ControlLibs.PanelReport
                     else
                     {
                         int RowHeadChildNum = 0;
+                        // Cells of the parents below the top level, written on their first leaf's row.
+                        string ParentCells = "";
                         StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">");
                         if (RowTitleArr[i].FinalChildSum > 1)
                             StrB.Append("<Cell ss:MergeDown=\"" + (RowTitleArr[i].FinalChildSum-1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[i].Text) + "</Data></Cell>");
@@ -866,15 +868,19 @@ namespace ControlLibs.PanelReport
 
                         for (int j = 0; j < RowTitleArr.Length; j++)
                         {
-                            // Children are matched by their Parent path, which holds the top-level
-                            // name, so only direct children of a top-level row header are written
-                            // here.
-                            if (RowTitleArr[j].Parent == RowTitleArr[i].Name)
+                            // Descendants are matched by their Parent path, which holds the top-level
+                            // name at every depth. A parent below the top level spans down over its
+                            // leaves from the row of its first leaf; each leaf writes one data row.
+                            if (RowTitleArr[j].Parent == RowTitleArr[i].Name && RowTitleArr[j].FinalChildSum > 0)
+                            {
+                                ParentCells += "<Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:MergeDown=\"" + (RowTitleArr[j].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>";
+                            }
+                            else if (RowTitleArr[j].Parent == RowTitleArr[i].Name)
                             {
                                 if (RowHeadChildNum == 0)
                                 {
                                     RowHeadChildNum++;
-                                    StrB.Append("<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
+                                    StrB.Append(ParentCells + "<Cell ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
 
                                     for (int k = 0; k < FinalColumnList.Count; k++)
                                     {
@@ -895,7 +901,7 @@ namespace ControlLibs.PanelReport
                                     // Later child rows start at a column equal to the child's
                                     // depth, which sits beside the cell merged down from the
                                     // parent.
-                                    StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\"><Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
+                                    StrB.Append("<Row ss:AutoFitHeight=\"0\" ss:Height=\"18.75\" ss:StyleID=\"defaultstyle\">" + ParentCells + "<Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>");
 
                                     for (int k = 0; k < FinalColumnList.Count; k++)
                                     {
@@ -912,6 +918,7 @@ namespace ControlLibs.PanelReport
                                     ActualRowNum++;
                                     
                                 }
+                                ParentCells = "";
                             }
                         }
                     }
