@@ -871,12 +871,13 @@ namespace ControlLibs.PanelReport
                             // Descendants are matched by their Parent path, which holds the top-level
                             // name at every depth. A parent below the top level spans down over its
                             // leaves from the row of its first leaf; each leaf writes one data row.
-                            if (RowTitleArr[j].Parent == RowTitleArr[i].Name && RowTitleArr[j].FinalChildSum > 0)
+                            if (RowTitleArr[j].Parent == RowTitleArr[i].Name)
                             {
-                                ParentCells += "<Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:MergeDown=\"" + (RowTitleArr[j].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>";
-                            }
-                            else if (RowTitleArr[j].Parent == RowTitleArr[i].Name)
-                            {
+                                if (RowTitleArr[j].FinalChildSum > 0)
+                                {
+                                    ParentCells += "<Cell ss:Index=\"" + RowTitleArr[j].Depth + "\" ss:MergeDown=\"" + (RowTitleArr[j].FinalChildSum - 1) + "\" ss:StyleID=\"defaultstyle\"><Data ss:Type=\"String\">" + SecurityElement.Escape(RowTitleArr[j].Text) + "</Data></Cell>";
+                                    continue;
+                                }
                                 if (RowHeadChildNum == 0)
                                 {
                                     RowHeadChildNum++;
