@@ -266,11 +266,10 @@ namespace ControlLibs.PanelReport
 
             
 
-            string ColumnOnStr = gtb.RowOn;
             // The row's "on" list is wrapped in commas so that a column name matches only as a
             // whole item. Example: on="qty,price" becomes ",qty,price," and matches ",qty," but
             // not ",q,".
-            string FilterColumnstr = "," + ColumnOnStr + ",";
+            string FilterColumnstr = "," + gtb.RowOn + ",";
             // DataTable.Select throws on a malformed filter expression; nothing here catches it,
             // so a bad where attribute in the layout stops the whole grid or export.
             DataRow[] FilterRows = dt.Select(Wherestr);
@@ -336,17 +335,17 @@ namespace ControlLibs.PanelReport
                 return 0;
 
             int index = 0; //当前索引位置
-            int FindStringId = 0;//发现的位置
+            int FoundIndex = 0;//发现的位置
             int ActualCount = 0;//实际发现的次数
             // The search resumes past each match, so occurrences do not overlap. Example: counting
             // "aa" in "aaaa" gives 2, not 3.
-            while (FindStringId > -1 && index < OriginString.Length)
+            while (FoundIndex > -1 && index < OriginString.Length)
             {
-                FindStringId = OriginString.IndexOf(FindString, index);
-                if (FindStringId > -1)
+                FoundIndex = OriginString.IndexOf(FindString, index);
+                if (FoundIndex > -1)
                 {
                     ActualCount++;
-                    index = FindStringId + FindString.Length;
+                    index = FoundIndex + FindString.Length;
                 }
             }
 
@@ -497,15 +496,15 @@ namespace ControlLibs.PanelReport
         {
             // Leaves are counted, not direct children. This decides how many sheet columns or rows
             // a header spans. Example: a node with children A (leaves a1, a2) and B gives 3.
-            foreach (XmlNode xn1 in xn.ChildNodes)
+            foreach (XmlNode childNode in xn.ChildNodes)
             {
-                if (xn1.ChildNodes == null || xn1.ChildNodes.Count <= 0)
+                if (childNode.ChildNodes == null || childNode.ChildNodes.Count <= 0)
                 {
                     sum = sum + 1;
                 }
                 else//递归
                 {
-                    GetNodeFinalChildSum(xn1, ref sum);
+                    GetNodeFinalChildSum(childNode, ref sum);
                 }
             }
         }
@@ -514,16 +513,16 @@ namespace ControlLibs.PanelReport
         //更新列头深度
         private void UpdateColumnDepth(XmlNode xn)
         {
-            int TmpDepth = 1;
+            int NodeDepth = 1;
 
             while (xn.ParentNode != null && xn.ParentNode.Name != "report" && xn.ParentNode.Name == "ColumnHeader")
             {
-                TmpDepth++;
+                NodeDepth++;
                 xn = xn.ParentNode;
             }
 
-            if (TmpDepth > ColumnDepth)
-                ColumnDepth = TmpDepth;
+            if (NodeDepth > ColumnDepth)
+                ColumnDepth = NodeDepth;
         }
 
         // 绘制角落
@@ -683,16 +682,16 @@ namespace ControlLibs.PanelReport
         //更新行头深度
         private void UpdateRowDepth(XmlNode xn)
         {
-            int TmpDepth = 1;
+            int NodeDepth = 1;
 
             while (xn.ParentNode != null && xn.ParentNode.Name != "report" && xn.ParentNode.Name == "RowHeader")
             {
-                TmpDepth++;
+                NodeDepth++;
                 xn = xn.ParentNode;
             }
 
-            if (TmpDepth > RowDepth)
-                RowDepth = TmpDepth;
+            if (NodeDepth > RowDepth)
+                RowDepth = NodeDepth;
         }
 
 
@@ -930,11 +929,10 @@ namespace ControlLibs.PanelReport
             StrB.Append("</Table>");       
             StrB.Append("</Worksheet>");
             StrB.Append("</Workbook>"); 
-            string Txt = StrB.ToString();
 
             // The text is written as UTF-8 bytes with no byte order mark, matching the XML
             // declaration, which names no encoding. FileMode.Create replaces any existing file.
-            byte[] btArray = System.Text.Encoding.UTF8.GetBytes(Txt);
+            byte[] btArray = System.Text.Encoding.UTF8.GetBytes(StrB.ToString());
 
             FileStream oStream = new FileStream(ExportPath, FileMode.Create, FileAccess.Write);
             oStream.Write(btArray, 0, btArray.Length); //写文件 
@@ -947,9 +945,7 @@ namespace ControlLibs.PanelReport
         private string GetExcelCellValue(int PosX,int PosY)
         {
             // DrawDataGrid must have run first; otherwise the grid is null.
-            GridTextBox TmpGTB = DataGridCollection[PosX, PosY];
-
-            return GetCellData(TmpGTB, Data);
+            return GetCellData(DataGridCollection[PosX, PosY], Data);
         }
 
         [DescriptionAttribute("格式文件路径")]
@@ -1056,11 +1052,11 @@ namespace ControlLibs.PanelReport
                 IWindowsFormsEditorService edSvc = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
                 if (edSvc != null)
                 {
-                    using (FileSelecter TsForm = new FileSelecter())
+                    using (FileSelecter fileSelecter = new FileSelecter())
                     {
-                        if (edSvc.ShowDialog(TsForm) == DialogResult.OK)
+                        if (edSvc.ShowDialog(fileSelecter) == DialogResult.OK)
                         {
-                            return TsForm.Value;
+                            return fileSelecter.Value;
                         }
                     }
                 }
