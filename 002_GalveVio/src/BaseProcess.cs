@@ -41,8 +41,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 if (recent.Count > 0)
                 {
@@ -90,8 +88,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 if (recent.Count > 0)
                 {
@@ -137,8 +133,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 if (recent.Count > 0)
                 {
@@ -181,8 +175,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 if (recent.Count > 0)
                 {
@@ -229,8 +221,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
 
                 // The new sample is stamped with the current time, so it counts in every check run
@@ -263,8 +253,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
                 PriceDiffReverseHistoryForNotice[hashkey] = recent;
@@ -294,8 +282,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
 
                 recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
@@ -325,8 +311,6 @@ namespace GalveVio
                     PriceDiffTimeInfo pdtime = (PriceDiffTimeInfo)(history[t]);
                     if (pdtime.Time >= windowStart)
                         recent.Add(pdtime);
-                    else
-                        continue;
                 }
                 recent.Add(new PriceDiffTimeInfo(pricediff, DateTime.Now));
                 PriceDiffReverseHistoryForOrder[hashkey] = recent;
@@ -392,8 +376,7 @@ namespace GalveVio
                 // behind.
                 if (System.IO.File.Exists(mapath))
                     System.IO.File.Delete(mapath);
-                string SerialObj = jsserial.Serialize(aoci);
-                WriteStringToFile(mapath, SerialObj);
+                WriteStringToFile(mapath, jsserial.Serialize(aoci));
                 return true;
             }
             catch
@@ -435,8 +418,7 @@ namespace GalveVio
                 // the writer does not truncate.
                 if (System.IO.File.Exists(mapath))
                     System.IO.File.Delete(mapath);
-                string SerialObj = jsserial.Serialize(sci);
-                WriteStringToFile(mapath, SerialObj);
+                WriteStringToFile(mapath, jsserial.Serialize(sci));
                 return true;
             }
             catch

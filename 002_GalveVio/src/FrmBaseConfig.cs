@@ -239,8 +239,8 @@ namespace GalveVio
 
             // The dialog result is set only on a successful save, so the caller can tell a saved
             // configuration from a cancelled one.
-            bool IsSave = BaseProcess.SetSMTPConfig(smtpinfo);
-            if (IsSave)
+            bool IsSaved = BaseProcess.SetSMTPConfig(smtpinfo);
+            if (IsSaved)
             {
                 BaseProcess.Msg("保存成功");
                 // Setting DialogResult closes the dialog when it is shown modally.
@@ -447,8 +447,8 @@ namespace GalveVio
                 this.txtPriceDiffWork.Focus();
                 return;
             }
-            bool IsSave = BaseProcess.SetAutoOrderConfig(orderinfo);
-            if (IsSave)
+            bool IsSaved = BaseProcess.SetAutoOrderConfig(orderinfo);
+            if (IsSaved)
             {
                 BaseProcess.Msg("保存成功");
                 this.DialogResult = DialogResult.OK;

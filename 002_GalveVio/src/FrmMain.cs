@@ -110,8 +110,7 @@ namespace GalveVio
                         {
                             foreach (KeyValuePair<string, MarketDataInfo> item in tempdataTable)
                             {
-                                string key = item.Key;
-                                string[] keys = key.Split(new char[1] { '-' });
+                                string[] keys = item.Key.Split(new char[1] { '-' });
                                 // Keys are COIN-EQUAL-API. Keys with fewer parts are ignored.
                                 if (keys.Length >= 3)
                                 {
@@ -488,10 +487,10 @@ namespace GalveVio
             isEmailSending = true;
             try
             {
-                object[] parr = (object[])obj;
-                string title = (string)parr[0];
-                string body = (string)parr[1];
-                string result = BaseProcess.SendEmail((SMTPConfigInfo)parr[2], body, title);
+                object[] paras = (object[])obj;
+                string title = (string)paras[0];
+                string body = (string)paras[1];
+                string result = BaseProcess.SendEmail((SMTPConfigInfo)paras[2], body, title);
                 // BaseProcess.SendEmail returns null or empty text on success, and error text
                 // otherwise.
                 if (result != null && result != "")
@@ -587,41 +586,41 @@ namespace GalveVio
         /// </summary>
         private bool ShouldHidden(string rowid)
         {
-            ArrayList tmphide = new ArrayList();
+            ArrayList hiddenCodes = new ArrayList();
             if (!chkOK.Checked)
             {
-                tmphide.Add("ok");
+                hiddenCodes.Add("ok");
             }
             if (!chkOKP.Checked)
             {
-                tmphide.Add("okp");
+                hiddenCodes.Add("okp");
             }
             if (!chkHB.Checked)
             {
-                tmphide.Add("hb");
+                hiddenCodes.Add("hb");
             }
             if (!chkHBP.Checked)
             {
-                tmphide.Add("hbp");
+                hiddenCodes.Add("hbp");
             }
             if (!chkBA.Checked)
             {
-                tmphide.Add("ba");
+                hiddenCodes.Add("ba");
             }
             if (!chkBAC.Checked)
             {
-                tmphide.Add("bac");
+                hiddenCodes.Add("bac");
             }
 
             bool result = false;
-            for (int x = 0; x < tmphide.Count; x++)
+            for (int x = 0; x < hiddenCodes.Count; x++)
             {
-                string hidekey = (string)tmphide[x];
+                string hiddenCode = (string)hiddenCodes[x];
                 // Spot codes are matched as "-CODE=" and future codes as a "-CODE" suffix.
                 // Example: for a RowID shaped X-Y-HB=X-Y-HBP, unchecking hb hits "-HB=" and
                 // unchecking hbp hits the "-HBP" ending. A two-letter code never matches the
                 // three-letter suffix.
-                if (rowid.EndsWith("-" + hidekey.ToUpper()) || rowid.IndexOf("-" + hidekey.ToUpper() + "=") != -1)
+                if (rowid.EndsWith("-" + hiddenCode.ToUpper()) || rowid.IndexOf("-" + hiddenCode.ToUpper() + "=") != -1)
                 {
                     result = true;
                 }
@@ -673,13 +672,13 @@ namespace GalveVio
         {
             while (true)
             {
-                ExchangeCoinInfo[] okList = BaseProcess.GetOKPSymbols();
-                if (okList != null && okList.Length > 0)
+                ExchangeCoinInfo[] okpList = BaseProcess.GetOKPSymbols();
+                if (okpList != null && okpList.Length > 0)
                 {
-                    for (int j = 0; j < okList.Length; j++)
+                    for (int j = 0; j < okpList.Length; j++)
                     {
-                        string futureKey = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode).ToUpper();
-                        string spotKey = (okList[j].CoinName + "-" + okList[j].EqualCoinName + "-" + okList[j].ApiCode.Substring(0, 2)).ToUpper();
+                        string futureKey = (okpList[j].CoinName + "-" + okpList[j].EqualCoinName + "-" + okpList[j].ApiCode).ToUpper();
+                        string spotKey = (okpList[j].CoinName + "-" + okpList[j].EqualCoinName + "-" + okpList[j].ApiCode.Substring(0, 2)).ToUpper();
                         // Existing keys are left alone, so values already written are not reset to
                         // null.
                         if (!BaseProcess.MarketDataTable.ContainsKey(futureKey))

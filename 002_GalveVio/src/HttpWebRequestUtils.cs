@@ -226,10 +226,10 @@ namespace GalveVio
                 {
                     // Exactly one colon is required. "X-Id:5" is added, but "X-Time:12:30" splits
                     // into three parts and is skipped.
-                    string[] str = HeaderString.Split(':');
-                    if (str.Length == 2 && str[0] != "" && str[1] != "")
+                    string[] headerParts = HeaderString.Split(':');
+                    if (headerParts.Length == 2 && headerParts[0] != "" && headerParts[1] != "")
                     {
-                        httpWebRequest.Headers.Add(str[0], str[1]);
+                        httpWebRequest.Headers.Add(headerParts[0], headerParts[1]);
                     }
                 }
 
@@ -243,12 +243,12 @@ namespace GalveVio
                         {
                             // Only the first colon splits here, so "X-Time:12:30" gives name
                             // "X-Time" and value "12:30". A row starting with a colon is skipped.
-                            int n = row.IndexOf(':');
-                            if (n > 0 && n < row.Length)
+                            int colon = row.IndexOf(':');
+                            if (colon > 0 && colon < row.Length)
                             {
-                                string h = row.Substring(0, n);
-                                string v = row.Substring(n + 1, row.Length - n - 1);
-                                httpWebRequest.Headers.Add(h, v);
+                                string name = row.Substring(0, colon);
+                                string value = row.Substring(colon + 1, row.Length - colon - 1);
+                                httpWebRequest.Headers.Add(name, value);
                             }
                         }
                     }
@@ -286,8 +286,7 @@ namespace GalveVio
                 // With IgnoreHttpStatus, the body of an error reply is returned instead of "".
                 if (IgnoreHttpStatus || httpWebResponse.StatusCode == HttpStatusCode.OK)
                 {
-                    string responseBody = GetResponseBody(httpWebResponse);
-                    return responseBody;
+                    return GetResponseBody(httpWebResponse);
                 }
 
                 httpWebResponse.Close();
@@ -372,7 +371,7 @@ namespace GalveVio
                 httpWebRequest.AllowWriteStreamBuffering = false;
 
                 fileStream = new FileStream(FilePath, FileMode.Open, FileAccess.Read);
-                BinaryReader r = new BinaryReader(fileStream);
+                BinaryReader reader = new BinaryReader(fileStream);
 
                 // The tick count makes the boundary differ between calls.
                 string boundary = "----------" + DateTime.Now.Ticks.ToString("x");
@@ -385,17 +384,14 @@ namespace GalveVio
                 sb.Append("Content-Disposition: form-data; name=\"file\";" + "filelength=\"" + fileStream.Length + "\"; " + "filename=\"" + CommFileName + "\"\r\n");
                 sb.Append("Content-Type: application/octet-stream\r\n\r\n");
 
-                string postHeader = sb.ToString();
                 // The length is taken from the UTF-8 bytes, so a non-ASCII CommFileName is counted
                 // by bytes, not characters.
-                byte[] postHeaderBytes = Encoding.UTF8.GetBytes(postHeader);
+                byte[] postHeaderBytes = Encoding.UTF8.GetBytes(sb.ToString());
 
                 // Body = header + file + closing boundary. For example, a 15-digit hex tick count
                 // gives a 25-character boundary and a 33-byte trailer, so a 10000-byte file with a
                 // 150-byte header totals 10183.
-                long length = fileStream.Length + postHeaderBytes.Length + boundarybytes.Length;
-
-                httpWebRequest.ContentLength = length;
+                httpWebRequest.ContentLength = fileStream.Length + postHeaderBytes.Length + boundarybytes.Length;
                 httpWebRequest.ContentType = "multipart/form-data; boundary=" + boundary;
                 httpWebRequest.AllowWriteStreamBuffering = false;
 
@@ -405,7 +401,7 @@ namespace GalveVio
 
                 // The first chunk is read before the request stream opens. An empty file gives
                 // size 0, so only the header and trailer are sent.
-                int size = r.Read(buffer, 0, bufferLength);
+                int size = reader.Read(buffer, 0, bufferLength);
 
                 Stream postStream = httpWebRequest.GetRequestStream();
 
@@ -414,10 +410,10 @@ namespace GalveVio
                 while (size > 0)
                 {
                     postStream.Write(buffer, 0, size);
-                    size = r.Read(buffer, 0, bufferLength);
+                    size = reader.Read(buffer, 0, bufferLength);
                 }
 
-                r.Close();
+                reader.Close();
                 fileStream.Close();
                 fileStream.Dispose();
 

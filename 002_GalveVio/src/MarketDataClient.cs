@@ -543,10 +543,10 @@ namespace GalveVio
                                 string instrument_id = GetInstrumentID_okp(coinsName); //如ETH-USDT-SWAP
                                 okpwebsocket.Send("{\"op\":\"subscribe\",\"args\":\"swap/depth5:" + instrument_id + "\"}");
                             }
-                            bool bfundisConnected = true;
+                            bool isFundConnected = true;
                             if (!FundingFeeRateConnectedTable.ContainsKey(SymbolList[i].HashKey))
                             {
-                                bfundisConnected = false;
+                                isFundConnected = false;
                                 FundingFeeRateConnectedTable.Add(SymbolList[i].HashKey, DateTime.Now);
                             }
                             else
@@ -557,10 +557,10 @@ namespace GalveVio
                                 // channel is subscribed again.
                                 if (silentSeconds > 180)
                                 {
-                                    bfundisConnected = false;
+                                    isFundConnected = false;
                                 }
                             }
-                            if (!bfundisConnected)
+                            if (!isFundConnected)
                             {
                                 string instrument_id = GetInstrumentID_okp(coinsName); //如ETH-USDT-SWAP
                                 okpwebsocket.Send("{\"op\":\"subscribe\",\"args\":\"swap/funding_rate:" + instrument_id + "\"}");
@@ -1072,7 +1072,7 @@ namespace GalveVio
                         for (int i = 0; i < SymbolList.Length; i++)
                         {
                             string coinsName = SymbolList[i].CoinName.ToLower();
-                            string qmoneyname = SymbolList[i].EqualCoinName.ToLower();
+                            string equalCoinName = SymbolList[i].EqualCoinName.ToLower();
                             // Topic prefix with uppercase coin and dash, e.g. "public.BTC-USDT.";
                             // "funding_rate" is appended below.
                             string ch = "public." + coinsName.ToUpper() + "-" + "USDT."; //public.BTC-USDT.funding_rate
@@ -1096,7 +1096,7 @@ namespace GalveVio
                                 string channel = ch + "funding_rate";
                                 // The cid is built from the lowercase coin and quote, e.g.
                                 // "funding_rate_btcusdt".
-                                hbpfundwebsocket.Send("{\"op\":\"sub\",\"topic\": \"" + channel + "\",\"cid\": \"funding_rate_" + coinsName + qmoneyname + "\"}");
+                                hbpfundwebsocket.Send("{\"op\":\"sub\",\"topic\": \"" + channel + "\",\"cid\": \"funding_rate_" + coinsName + equalCoinName + "\"}");
                             }
                         }
                     }
@@ -1242,7 +1242,7 @@ namespace GalveVio
                         for (int i = 0; i < SymbolList.Length; i++)
                         {
                             string coinsName = SymbolList[i].CoinName.ToLower();
-                            string qmoneyname = SymbolList[i].EqualCoinName.ToLower();
+                            string equalCoinName = SymbolList[i].EqualCoinName.ToLower();
                             // Perpetual channels use uppercase coin with a dash, e.g.
                             // "market.BTC-USDT.depth.step6". This differs from the spot form in
                             // HbSubWatch.
@@ -1265,7 +1265,7 @@ namespace GalveVio
                             if (!isConnected)
                             {
                                 string channel = ch + "depth.step6";
-                                hbpwebsocket.Send("{\"sub\": \"" + channel + "\",\"id\": \"depth_" + coinsName + qmoneyname + "\"}");
+                                hbpwebsocket.Send("{\"sub\": \"" + channel + "\",\"id\": \"depth_" + coinsName + equalCoinName + "\"}");
                             }
                         }
                     }
@@ -1316,10 +1316,10 @@ namespace GalveVio
                             if (instrument.Length >= 2)
                             {
                                 string coinsName = instrument[0].ToUpper();
-                                string qmoneyName = instrument[1].ToUpper();
+                                string equalCoinName = instrument[1].ToUpper();
                                 if (itemdata["asks"] != null && itemdata["bids"] != null)
                                 {
-                                    string hashkey = coinsName.ToUpper() + "-" + qmoneyName.ToUpper() + "-OK";
+                                    string hashkey = coinsName.ToUpper() + "-" + equalCoinName.ToUpper() + "-OK";
                                     if (DepthConnectedTable.ContainsKey(hashkey))
                                     {
                                         DepthConnectedTable[hashkey] = DateTime.Now;
@@ -1336,7 +1336,7 @@ namespace GalveVio
                                             marketinfo = new MarketDataInfo();
                                             marketinfo.ApiCode = "ok";
                                             marketinfo.CoinName = coinsName;
-                                            marketinfo.EqualCoinName = qmoneyName;
+                                            marketinfo.EqualCoinName = equalCoinName;
                                         }
                                         decimal asks1price = Utils.GetDecimal(itemdata["asks"].First.First.ToString());
                                         decimal bids1price = Utils.GetDecimal(itemdata["bids"].First.First.ToString());
@@ -1689,10 +1689,10 @@ namespace GalveVio
                         for (int i = 0; i < SymbolList.Length; i++)
                         {
                             string coinsName = SymbolList[i].CoinName.ToLower();
-                            string qmoneyname = SymbolList[i].EqualCoinName.ToLower();
+                            string equalCoinName = SymbolList[i].EqualCoinName.ToLower();
                             // Spot channels are all lowercase with no dash, e.g.
                             // "market.btcusdt.depth.step0".
-                            string ch = "market." + coinsName + qmoneyname + ".";
+                            string ch = "market." + coinsName + equalCoinName + ".";
                             bool isConnected = true;
                             if (!DepthConnectedTable.ContainsKey(SymbolList[i].HashKey))
                             {
@@ -1711,7 +1711,7 @@ namespace GalveVio
                             if (!isConnected)
                             {
                                 string channel = ch + "depth.step0";
-                                hbwebsocket.Send("{\"sub\": \"" + channel + "\",\"id\": \"depth_" + coinsName + qmoneyname + "\"}");
+                                hbwebsocket.Send("{\"sub\": \"" + channel + "\",\"id\": \"depth_" + coinsName + equalCoinName + "\"}");
                             }
                         }
                     }
@@ -1749,19 +1749,19 @@ namespace GalveVio
         private static ExchangeCoinInfo GetPairItem(string apicode, string symbol)
         {
             ExchangeCoinInfo[] SymbolList = GetSymbolList(apicode);
-            ExchangeCoinInfo rs = null;
+            ExchangeCoinInfo pairItem = null;
             if (SymbolList != null)
             {
                 for (int i = 0; i < SymbolList.Length; i++)
                 {
                     if ((SymbolList[i].CoinName + SymbolList[i].EqualCoinName).ToUpper() == symbol)
                     {
-                        rs = SymbolList[i];
+                        pairItem = SymbolList[i];
                         break;
                     }
                 }
             }
-            return rs;
+            return pairItem;
         }
 
         //获取所有交易对
@@ -1780,13 +1780,13 @@ namespace GalveVio
                     string[] keys = kvp.Key.Split('-');
                     if (keys.Length >= 3)
                     {
-                        ExchangeCoinInfo tmpsym = new ExchangeCoinInfo();
-                        tmpsym.ApiCode = keys[2].ToLower();
-                        tmpsym.CoinName = keys[0];
-                        tmpsym.EqualCoinName = keys[1];
-                        if (tmpsym.ApiCode == apicode.ToLower())
+                        ExchangeCoinInfo coinInfo = new ExchangeCoinInfo();
+                        coinInfo.ApiCode = keys[2].ToLower();
+                        coinInfo.CoinName = keys[0];
+                        coinInfo.EqualCoinName = keys[1];
+                        if (coinInfo.ApiCode == apicode.ToLower())
                         {
-                            symlist.Add(tmpsym);
+                            symlist.Add(coinInfo);
                         }
                     }
                 }

@@ -28,32 +28,32 @@ namespace GalveVio
         public string ApiName
         {
             get {
-                string tmp = "未知";
+                string apiname = "未知";
                 if (_ApiCode == "bac")
                 {
-                    tmp = "币安永续";
+                    apiname = "币安永续";
                 }
                 if (_ApiCode == "okp")
                 {
-                    tmp = "OKEx永续";
+                    apiname = "OKEx永续";
                 }
                 if (_ApiCode == "hbp")
                 {
-                    tmp = "火币永续";
+                    apiname = "火币永续";
                 }
                 if (_ApiCode == "ba")
                 {
-                    tmp = "币安现货";
+                    apiname = "币安现货";
                 }
                 if (_ApiCode == "ok")
                 {
-                    tmp = "OKEx现货";
+                    apiname = "OKEx现货";
                 }
                 if (_ApiCode == "hb")
                 {
-                    tmp = "火币现货";
+                    apiname = "火币现货";
                 }
-                return tmp; }
+                return apiname; }
         }
 
         //SYMBOL
